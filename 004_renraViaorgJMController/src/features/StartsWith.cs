@@ -1,0 +1,21 @@
+using System;
+
+namespace renraVia.org.JMController.features
+{
+	/// <summary>
+	/// returns true if the sender string matches a pattern
+	/// </summary>
+	/// <remarks>
+	/// Version 6.1.4 no change
+	/// </remarks>
+	public class StartsWith : Condition
+	{
+		public StartsWith(string conditionValue) : base(conditionValue)
+		{
+		}
+		protected override bool doesMatchImp(string toMatch) {
+			// A null input here throws instead of returning false.
+			return toMatch.StartsWith(_value);
+		}
+	}
+}
