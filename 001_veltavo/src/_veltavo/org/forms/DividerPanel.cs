@@ -1,9 +1,7 @@
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using System.Drawing.Design;
 using System.ComponentModel;
-using System.ComponentModel.Design;
 
 namespace _veltavo.org.forms
 {

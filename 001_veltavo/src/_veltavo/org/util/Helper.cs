@@ -2,11 +2,7 @@ using System;
 using System.Collections;
 using System.Text;
 using System.Diagnostics;
-using System.Reflection;
 using System.IO;
-using System.Windows.Forms;
-using System.Drawing.Text;
-using System.Drawing.Drawing2D;
 
 namespace _veltavo.org.util
 {
