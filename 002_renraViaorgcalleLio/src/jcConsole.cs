@@ -1,29 +1,19 @@
 using System;
 using System.Collections;
-using _veltavo.org.ol;
-using _veltavo.org.db;
-using _veltavo.org.control;
 using renraVia.org.JMController.database;
 using System.Collections.Specialized;
 using System.Windows.Forms;
-using _veltavo.org.model;
 using _veltavo.org.messaging;
 using _veltavo.org.util;
 using _veltavo.org.forms;
 using renraVia.org.JMController;
-using renraVia.org.JMController.util;
 using renraVia.org.JMController.blockList;
-using renraVia.org.calleLio.BlockList;
 using renraVia.org.calleLio.factory;
 using renraVia.org.calleLio.messaging;
 using renraVia.org.calleLio.settings;
 using renraVia.org.calleLio.UI;
-using renraVia.org.calleLio.UI.Admin;
 using renraVia.org.calleLio.UI.ConfigWizard;
-using renraVia.org.calleLio.UI.MessageTextUI;
 using renraVia.org.calleLio.UI.Training;
-using renraVia.org.calleLio.util;
-using renraVia.org.JMController.algorithm;
 
 namespace renraVia.org.calleLio
 {
@@ -641,7 +631,7 @@ namespace renraVia.org.calleLio
 		public void showAnalysisFor(_veltavo.org.messaging.Message aMessage)
 		{
 			ClassifyerForm cdf = new ClassifyerForm();
-			ClassifiedMessage erg = _jmc.classifyMessage(aMessage, ClassifyMethod.AIAT);
+			ClassifiedMessage erg = _jmc.classifyMessage(aMessage, ClassifyMethod.FULL);
 			cdf.updateMessage(erg);
 
 			cdf.Show();
@@ -765,9 +755,9 @@ namespace renraVia.org.calleLio
 		public void TreasAsGood(_veltavo.org.messaging.Message aMessage, bool commit)
 		{
 			MessageClass clas = _inbm.getActualMessageClass(aMessage);
-			if((clas == MessageClass.Spam)
+			if((clas == MessageClass.PossibleJunk)
                 ||(clas == MessageClass.Junk)
-				|| (clas == MessageClass.UNKNOWN))
+				|| (clas == MessageClass.Uncertain))
 			{
 				string rcc = this._SettingManager.Properties.AsString(UserProperties.ADDRECOVERCONTACT);
 				// "ASK" prompts the user and becomes "ADD" on Yes. Any other value leaves the
@@ -796,9 +786,9 @@ namespace renraVia.org.calleLio
 			MessageClass clas = _inbm.getActualMessageClass(aMessage);
 			// Acts only on messages classed as NORMAL, Spam or UNKNOWN; messages already classed
 			// as Junk are left alone.
-			if((clas == MessageClass.NORMAL)
-				||(clas == MessageClass.Spam)
-				|| (clas == MessageClass.UNKNOWN))
+			if((clas == MessageClass.Good)
+				||(clas == MessageClass.PossibleJunk)
+				|| (clas == MessageClass.Uncertain))
 			{
 				// A trusted sender is removed only after confirmation; the message is deleted
 				// either way.

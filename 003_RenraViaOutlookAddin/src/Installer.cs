@@ -47,9 +47,10 @@ namespace RenraViaOutlookAddin
             {
                 // The assemblypath value is the full file path, for example
                 // "C:\App\RenraViaOutlookAddin.dll". The property turns it into "C:\App\*".
-                string installDirectory = Context.Parameters["assemblypath"];
+                // Mono's installutil gives no context; the assembly's own file is that path.
+                string installDirectory = Context == null ? GetType().Assembly.Location : Context.Parameters["assemblypath"];
                 // Remove the file name and construct the URL evidence.
-                string path = installDirectory.Substring(0,installDirectory.LastIndexOf("\\"));
+                string path = installDirectory.Substring(0,installDirectory.LastIndexOf(System.IO.Path.DirectorySeparatorChar));
                 if (!path.EndsWith("\\"))
                 {
                     path += "\\";
@@ -78,7 +79,10 @@ namespace RenraViaOutlookAddin
             // half-configured install is left behind.
             try
             {
-                ConfigureCodeAccessSecurity();
+                // A runtime without code access security (Mono) has no policy to extend, and
+                // Mono 6.8 cannot save its default policy.
+                if (SecurityManager.SecurityEnabled)
+                    ConfigureCodeAccessSecurity();
             }
             catch(Exception ex)
             {

@@ -9,31 +9,15 @@ namespace RenraViaOutlookAddin
     using Outlook = Microsoft.Office.Interop.Outlook;
     using Microsoft.VisualStudio.Tools.Applications.Runtime;
 
-    using _veltavo.org.net.imap;
-    using _veltavo.org.net.pop3;
-    using _veltavo.org.net.smtp;
     using _veltavo.org.util;
-    using _veltavo.org.util.I18N;
-    using _veltavo.org.crypto;
     using _veltavo.org.forms;
-    using _veltavo.org.net.download;
-    using _veltavo.org.net.download.ftp;
-    using _veltavo.org.net.download.http;
-    using _veltavo.org.net.download.st;
-    using _veltavo.org.net.update;
     using _veltavo.org.collections;
-    using _veltavo.org.xml;
-    using _veltavo.org.data;
 
     using _veltavo.org.messaging.OutlookGlue;
     using _veltavo.org.messaging;
     using renraVia.org.calleLio.UI;
     using renraVia.org.calleLio.factory;
     using renraVia.org.calleLio.settings;
-    using _veltavo.org.messaging.Utility;
-    using renraVia.org.calleLio.dbase;
-    using _veltavo.org.compress.zip;
-    using _veltavo.org.util.config;
     using renraVia.org.calleLio.update;
     using renraVia.org.calleLio;
     using System.Security.Cryptography.X509Certificates;

@@ -21,6 +21,15 @@ namespace _veltavo.org.messaging.OutlookGlue
 		/// </summary>
 		private Hashtable _activationTable;
 		
+		public OutlookExplorer(Outlook.Explorer explorer, IFolderManager settings)
+		{
+			_buttons = new ArrayList();
+			_activationTable = new Hashtable();
+			_explorer = explorer;
+			_settings = settings;
+			_explorer.BeforeFolderSwitch += new Outlook.ExplorerEvents_10_BeforeFolderSwitchEventHandler(_explorer_BeforeFolderSwitch);
+		}
+		
 		
 		private void registerButton(Office.CommandBarButton button, string ActivationFolderList)
 		{

@@ -79,6 +79,12 @@ namespace _veltavo.org.messaging.OutlookGlue
 		/// </summary>
 		private DateTime _sessionStartFolderTime;
 		
+		public OutlookFolder(Outlook.MAPIFolder folder, ExtraFolderInfoRecord folderInfo) : base(folder.Name, getFullFolderPath(folder))
+		{
+			_folder = folder;
+			_folderInfo = folderInfo;
+		}
+		
 		public static string getFullFolderPath(Outlook.MAPIFolder folder)
 		{
 			string ret = folder.FullFolderPath;
@@ -95,7 +101,7 @@ namespace _veltavo.org.messaging.OutlookGlue
 			{
 				if(_folderInfo.LastMessagesScan == NO_DATE)
 				{
-					log("OutlookFolder: LastMessageScan : " + _fullname + " " + _folder.Items.Count);
+					log("OutlookFolder: LastMessageScan : " + FullName + " " + _folder.Items.Count);
 					// Folders with 10 items or fewer keep NO_DATE and are scanned in full.
 					if(_folder.Items.Count > 10)
 					{
@@ -207,7 +213,7 @@ namespace _veltavo.org.messaging.OutlookGlue
 							log("ITEM NativeMailItem:");
 							Message _veltavoComMailItem = new MessageProxy((object)mailItem, this);
 							retList.Add(_veltavoComMailItem);
-							newMail(_fullname, _veltavoComMailItem);
+							newMail(FullName, _veltavoComMailItem);
 							log("ITEM ADDED(" + count + ") =" + mailItem.ReceivedTime + " last=" + LastMessageScan + " :" + _veltavoComMailItem.Subject + " from " + _veltavoComMailItem.From);
 						} catch(Exception exc)
 						{

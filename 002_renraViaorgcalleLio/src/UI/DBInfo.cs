@@ -2,8 +2,6 @@ using System;
 using System.Collections.Specialized;
 using System.Drawing;
 using _veltavo.org.forms;
-using renraVia.org.calleLio.tokenizer;
-using renraVia.org.JMController.JunkMessagesControllers;
 
 using System.Windows.Forms;
 

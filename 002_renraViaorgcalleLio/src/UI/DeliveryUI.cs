@@ -266,8 +266,8 @@ namespace renraVia.org.calleLio.UI
 
 		public void refresh ()
 		{
-			tbJunkFolder.Text = _currentSetting.DefaultSPAM.FullName;
-			tbInbox.Text	  = _currentSetting.DefaultInbox.FullName;
+			tbJunkFolder.Text = _currentSetting.DefaultSPAM == null ? "" : _currentSetting.DefaultSPAM.FullName;
+			tbInbox.Text	  = _currentSetting.DefaultInbox == null ? "" : _currentSetting.DefaultInbox.FullName;
 
 			String value = _con.Properties.AsString (UserProperties.ADDRECOVERCONTACT);
 			

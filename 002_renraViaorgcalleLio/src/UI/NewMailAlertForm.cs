@@ -217,15 +217,15 @@ namespace renraVia.org.calleLio.UI
 				// These checks run in order without else, so the last match wins: a blacklist or
 				// whitelist entry replaces the class icon. A message that matches none keeps the
 				// previous image.
-				if (aMessage.Class == MessageClass.FORMAL) 
+				if (aMessage.Class == MessageClass.Good) 
 					    this.pictureBox1.Image = this.imageList1.Images[0];
-				if (aMessage.Class == MessageClass.GOOD) 
+				if (aMessage.Class == MessageClass.PossibleGood) 
 						this.pictureBox1.Image = this.imageList1.Images[1];
-				if (aMessage.Class == MessageClass.N_D) 
+				if (aMessage.Class == MessageClass.Uncertain) 
 						this.pictureBox1.Image = this.imageList1.Images[2];
-				if (aMessage.IsInBlockList == blockList.BlockListType.BLACKLIST) 
+				if (aMessage.IsInBlockList == renraVia.org.JMController.blockList.BlockListType.blackList) 
 						this.pictureBox1.Image = this.imageList1.Images[3];
-				if (aMessage.IsInBlockList == blockList.BlockListType.WHITELIST) 
+				if (aMessage.IsInBlockList == renraVia.org.JMController.blockList.BlockListType.whiteList) 
 						this.pictureBox1.Image = this.imageList1.Images[4];
 				this.llFrom.Text  = from;
 				this.llFrom.Refresh();
@@ -290,10 +290,10 @@ namespace renraVia.org.calleLio.UI
 		    {
 				this.Invoke(new DoCsetIconVisible(setIconVisible), new object[]{value});
 		    }else{
-			// The passed value is ignored: the icon is always restored to the startup icon and
-			// made visible. StopIcon relies on this to clear the last spinning frame.
+			// The icon is always restored to the startup icon; StopIcon relies on this to clear
+			// the last spinning frame.
 			this.notifyIcon1.Icon = this._notifyIcon;
-			this.notifyIcon1.Visible = true;
+			this.notifyIcon1.Visible = value;
 		    }
 		}
 

@@ -5,7 +5,6 @@ using renraVia.org.JMController.database;
 
 using _veltavo.org.messaging;
 using _veltavo.org.util;
-using System.Windows.Forms;
 
 namespace renraVia.org.calleLio.messaging
 {
@@ -99,7 +98,7 @@ namespace renraVia.org.calleLio.messaging
 				{
 					if ( !(f is GhostFolder) )
 					{
-						proofFolder (f, mood.GOOD);
+						proofFolder (f, mood.Good);
 					}
 
 				}
@@ -110,7 +109,7 @@ namespace renraVia.org.calleLio.messaging
 				{
 					if ( !(f is GhostFolder) )
 					{
-						proofFolder (f, mood.BAD);
+						proofFolder (f, mood.Bad);
 					}
 				}
 			}
@@ -156,7 +155,7 @@ namespace renraVia.org.calleLio.messaging
 				// UNKNOWN, GOOD and BAD all count as uncertain here, so this branch runs first and
 				// the GOOD and UNKNOWN tests below can never match; only GOODPROBABLY reaches the
 				// next branch.
-				if (cm.Class == MessageClass.UNKNOWN || cm.Class == MessageClass.GOOD || cm.Class == MessageClass.BAD)
+				if (cm.Class == MessageClass.Uncertain || cm.Class == MessageClass.PossibleGood || cm.Class == MessageClass.PossibleJunk)
 				{
 					_uncertain.Add (cm);
 					if (_folder != null)
@@ -169,9 +168,9 @@ namespace renraVia.org.calleLio.messaging
 
 				// A message the classifier leans towards good is only an error when it came from a
 				// junk folder.
-				if (cm.Class == MessageClass.GOODPROBABLY || cm.Class == MessageClass.GOOD || cm.Class == MessageClass.UNKNOWN)
+				if (cm.Class == MessageClass.Good || cm.Class == MessageClass.PossibleGood || cm.Class == MessageClass.Uncertain)
 				{
-					if (type == mood.BAD)
+					if (type == mood.Bad)
 					{
 						_notRecognized.Add (cm);
 						if (_folder != null)
@@ -183,9 +182,9 @@ namespace renraVia.org.calleLio.messaging
 
 				// A JUNK verdict is only an error for a message from a good folder; any other
 				// class falls through and is not recorded.
-				if (cm.Class == MessageClass.JUNK)
+				if (cm.Class == MessageClass.Junk)
 				{
-					if (type == mood.GOOD)
+					if (type == mood.Good)
 					{
 						_wrongClassified.Add (cm);
 						if (_folder != null)
@@ -210,7 +209,7 @@ namespace renraVia.org.calleLio.messaging
 			{
 				// On cancel the loop stops, but the final progress report after it is still sent.
 				if (hasCanceleled ()) break;
-				ClassifiedMessage cm = JMC.classifyMessage (message, ClassifyMethod.AI);
+				ClassifiedMessage cm = JMC.classifyMessage (message, ClassifyMethod.BNR);
 				if (OnMessageClassifyed != null)
 					OnMessageClassifyed (type, currentTotal, cm);
 				proofMessagesBelonging (type, cm);
@@ -236,7 +235,7 @@ namespace renraVia.org.calleLio.messaging
 			// call.
 			foreach (ClassifiedMessage cm in _uncertain)
 			{
-				if ( cm.Class == MessageClass.BAD)
+				if ( cm.Class == MessageClass.PossibleJunk)
 					result.Add (cm);
 			}
 			
@@ -251,7 +250,7 @@ namespace renraVia.org.calleLio.messaging
 			ArrayList result = new ArrayList ();
 			foreach (ClassifiedMessage cm in _uncertain)
 			{
-				if ( cm.Class == MessageClass.GOOD)
+				if ( cm.Class == MessageClass.PossibleGood)
 					result.Add (cm);
 			}
 			return result;
@@ -292,7 +291,7 @@ namespace renraVia.org.calleLio.messaging
 			ArrayList result = new ArrayList ();
 			foreach (ClassifiedMessage cm in _uncertain)
 			{
-				if ( cm.Class == MessageClass.UNKNOWN)
+				if ( cm.Class == MessageClass.Uncertain)
 					result.Add (cm);
 			}
 			return result;

@@ -97,7 +97,7 @@ namespace renraVia.org.calleLio.messaging
 
           renraVia.org.JMController.ClassifiedMessage list = null;
 
-          list = JMC.classifyMessage(msg, renraVia.org.JMController.ClassifyMethod.learn);
+          list = JMC.classifyMessage(msg, renraVia.org.JMController.ClassifyMethod.BNR);
           // Order matters: the classified message is added to the command processor before it is
           // learned, and commit comes last.
           _cmd.Add(list);
@@ -142,23 +142,23 @@ namespace renraVia.org.calleLio.messaging
           // are deleted.
           switch (aMessage.Class)
           {
-            case renraVia.org.JMController.MessageClass.isGood:
+            case renraVia.org.JMController.MessageClass.Good:
               _cmd.LearnGood(aMessage);
               Logger.log(aMessage.Message.Subject + " learnd Good in " + sw.Elapsed);
               break;
-            case renraVia.org.JMController.MessageClass.isMaybeGood:
+            case renraVia.org.JMController.MessageClass.PossibleGood:
               _cmd.LearnGood(aMessage);
               Logger.log(aMessage.Message.Subject + " learnd possible Good in " + sw.Elapsed);
               break;
-            case renraVia.org.JMController.MessageClass.isSpam:
+            case renraVia.org.JMController.MessageClass.Junk:
               _cmd.deleteMessage(aMessage);
               Logger.log(aMessage.Message.Subject + " learnd Junk in " + sw.Elapsed);
               break;
-            case renraVia.org.JMController.MessageClass.isMaybeSpam:
+            case renraVia.org.JMController.MessageClass.PossibleJunk:
               _cmd.deleteMessage(aMessage);
               Logger.log(aMessage.Message.Subject + " learnd possible Junk in " + sw.Elapsed);
               break;
-            case renraVia.org.JMController.MessageClass.isUnsure:
+            case renraVia.org.JMController.MessageClass.Uncertain:
               _cmd.LearnGood(aMessage);
               Logger.log(aMessage.Message.Subject + " is uncertain. Not trained");
               break;

@@ -106,14 +106,14 @@ namespace renraVia.org.calleLio.messaging
         public void DeleteAsSpam(_veltavo.org.messaging.Message aMessage)
         {
             // Counted only when the controller reports the message as trained good.
-            if (_AI.IsMessageTrained(aMessage) == mood.good)
+            if (_AI.IsMessageTrained(aMessage) == mood.Good)
             {
                 putStatistic(new StatisticData(1, 0, 0));
             }
         }
         public void RecoverFromSpam(_veltavo.org.messaging.Message aMessage)
         {
-            if (_AI.IsMessageTrained(aMessage) == mood.bad)
+            if (_AI.IsMessageTrained(aMessage) == mood.Bad)
             {
                 putStatistic(new StatisticData(0, 1, 0));
             }

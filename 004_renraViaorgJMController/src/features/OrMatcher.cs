@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using renraVia.org.JMController.database;
-using _veltavo.org.string_tools;
 
 
 namespace renraVia.org.JMController.features

@@ -33,7 +33,7 @@ namespace renraVia.org.JMController.features
 		public override bool doesMatch(Message aMessage)
 		{
 			if(aMessage.From != null){
-				string from = AdressParser.extractAdress(aMessage.From);
+				string from = AdressTools.extractAdress(aMessage.From);
 				string user=null;
 				string domain = null;
 				// An address with no '@' leaves the domain null. An address with more than one '@'

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using _veltavo.org.wizard;
-using renraVia.org.calleLio.instanceManager;
 
 
 namespace renraVia.org.calleLio.UI.ConfigWizard

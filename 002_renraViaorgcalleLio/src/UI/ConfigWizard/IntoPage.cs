@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using _veltavo.org.util;
 using _veltavo.org.wizard;
-using renraVia.org.junkutils;
 
 namespace renraVia.org.calleLio.UI.ConfigWizard
 {

@@ -4,12 +4,9 @@ using System.IO;
 using Perst;
 using _veltavo.org.util;
 using _veltavo.org.collections;
-using _veltavo.org.string_tools;
 using renraVia.org.JMController.classifying;
 using renraVia.org.JMController.database;
-using renraVia.org.JMController.database.renravia.impl;
 using renraVia.org.JMController.analysing;
-using renraVia.org.JMController.utils;
 using System.Windows.Forms;
 
 namespace renraVia.org.JMController.database.renravia
@@ -69,7 +66,7 @@ namespace renraVia.org.JMController.database.renravia
         public override void registerUser(string userName, object data)
         {
             base.registerUser(userName, data);
-            this.openDB(new renraVia.org.JMController.database.ConnectionInfo(TYPENAME, this._DBConfig.Instance + "/" + userName));
+            this.openDB(new renraVia.org.JMController.ConnectionInfo(TYPENAME, this._DBConfig.Instance + "/" + userName));
         }
         #endregion
 
