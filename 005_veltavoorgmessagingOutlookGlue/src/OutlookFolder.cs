@@ -83,6 +83,7 @@ namespace _veltavo.org.messaging.OutlookGlue
 		{
 			_folder = folder;
 			_folderInfo = folderInfo;
+			Reset();
 		}
 		
 		public static string getFullFolderPath(Outlook.MAPIFolder folder)

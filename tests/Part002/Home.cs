@@ -141,7 +141,14 @@ namespace RenraVia.Tests.Part002
 			{
 				if ( DateTime.Now > end )
 					throw new TimeoutException();
-				Application.DoEvents();
+				try
+				{
+					// Posted work of windows that other tests left behind may fail here.
+					Application.DoEvents();
+				}
+				catch ( Exception )
+				{
+				}
 				Thread.Sleep( 20 );
 			}
 		}
