@@ -26,6 +26,7 @@ namespace renraVia.org.calleLio.UI
 			lbVersion.Text = "Version " + jcFactory.VERSION + " " + jcFactory.ServicePackInfo;
 			lbCopyRight.Text = jcFactory.ApplicationData["COPYRIGHT"];
 			llUrl.Text = jcFactory.ApplicationData["URL"];
+			llUrl.Left = (panel1.Width - llUrl.PreferredWidth) / 2;
 			try
 			{
 				gInfo.TextBlock = DBInfo.getGsummaryData(con, false);
@@ -103,8 +104,7 @@ namespace renraVia.org.calleLio.UI
 			this.llUrl.LinkColor = System.Drawing.Color.White;
 			this.llUrl.Location = new System.Drawing.Point(4, 90);
 			this.llUrl.Name = "llUrl";
-			this.llUrl.Size = new System.Drawing.Size(296, 16);
-			this.llUrl.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+			this.llUrl.AutoSize = true;
 			this.llUrl.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.llUrl_LinkClicked);
 			// 
 			// gInfo

@@ -115,7 +115,7 @@ namespace renraVia.org.calleLio.UI
 			// 
 			// LearnProgress
 			// 
-			this.ClientSize = new System.Drawing.Size(400, 144);
+			this.ClientSize = new System.Drawing.Size(400, 164);
 			this.ControlBox = false;
 			this.Controls.Add(this.lbFolder);
 			this.Controls.Add(this.pbFolder);

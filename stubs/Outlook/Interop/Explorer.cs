@@ -254,9 +254,12 @@ namespace Microsoft.Office.Interop.Outlook
 	internal class FolderPicker : Form
 	{
 		private TreeView _tree = new TreeView();
+		private MAPIFolder _chosen;
 
 		public FolderPicker( NameSpace session )
 		{
+			// Mono clears the tree's selection when the dialog closes, so the choice is kept here.
+			_tree.AfterSelect += delegate( object sender, TreeViewEventArgs e ) { _chosen = (MAPIFolder) e.Node.Tag; };
 			Text = "Select Folder";
 			Size = new Size( 320, 400 );
 			_tree.Dock = DockStyle.Fill;
@@ -284,7 +287,7 @@ namespace Microsoft.Office.Interop.Outlook
 
 		public MAPIFolder Folder
 		{
-			get { return _tree.SelectedNode == null ? null : (MAPIFolder) _tree.SelectedNode.Tag; }
+			get { return _chosen; }
 		}
 	}
 }
