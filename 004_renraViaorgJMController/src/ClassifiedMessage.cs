@@ -15,7 +15,6 @@ namespace renraVia.org.JMController
 		private analyseResult _analysis;
 		private MessageClass _class = MessageClass.NotClassifyed;
 		private BlockListType _blockList = BlockListType.none;
-		internal bool _hasBNRTokens;
 
 		internal ClassifiedMessage(Message aMessage, analyseResult analysis)
 		{

@@ -215,12 +215,12 @@ namespace renraVia.org.JMController
 			{
 				JCDatabase db = Database;
 				db.query(result.AllTokens, false);
-				addBNRTokens(db, cm);
-				IList final = interestingTokens(result.AllTokens, INTERESTING);
+				Hashtable noise = _useBNR ? Tokenizer.findBNRNoise(result.AllTokens) : new Hashtable();
+				IList final = interestingTokens(result.AllTokens, INTERESTING, noise);
 				double probability = _calculator.compute(final);
 				if(method == ClassifyMethod.FULL && probability > FULL_UNCERTAIN && probability < 1 - FULL_UNCERTAIN)
 				{
-					final = interestingTokens(result.AllTokens, INTERESTING_FULL);
+					final = interestingTokens(result.AllTokens, INTERESTING_FULL, noise);
 					probability = _calculator.compute(final);
 				}
 				result.setPropability(probability);
@@ -244,26 +244,18 @@ namespace renraVia.org.JMController
 		}
 
 		/// <summary>
-		/// With BNR on, adds the noise reduction tokens once; the words are calculated first.
+		/// The most telling tokens without the BNR noise (words inconsistent with their neighbours).
+		/// BNR only judges while classifying; learn and forget take the message's own tokens.
 		/// </summary>
-		private void addBNRTokens(JCDatabase db, ClassifiedMessage cm)
-		{
-			if(!_useBNR || cm._hasBNRTokens)
-				return;
-			db.query(cm.Tokens, false);
-			cm.Tokens.AddRange(Tokenizer.createBNRTokens(cm.Tokens));
-			db.query(cm.Tokens, false);
-			cm._hasBNRTokens = true;
-		}
-
-		private static IList interestingTokens(ClassifyerMatrix tokens, int max)
+		private static IList interestingTokens(ClassifyerMatrix tokens, int max, Hashtable noise)
 		{
 			ArrayList ret = new ArrayList();
 			foreach(classifyer token in tokens)
 			{
 				if(ret.Count >= max || token.Polarity == 0)
 					break;
-				ret.Add(token);
+				if(!noise.ContainsKey(token))
+					ret.Add(token);
 			}
 			return ret;
 		}
@@ -315,7 +307,6 @@ namespace renraVia.org.JMController
 					return false;
 				if(known == mood.Good || known == mood.Bad)
 					forget(db, aMessage, known);
-				addBNRTokens(db, aMessage);
 				db.startLearning(learnMood);
 				db.learnBatch(aMessage.Tokens, 1);
 				db.learned();
@@ -342,7 +333,6 @@ namespace renraVia.org.JMController
 
 		private void forget(JCDatabase db, ClassifiedMessage aMessage, mood known)
 		{
-			addBNRTokens(db, aMessage);
 			db.startLearning(known);
 			db.forgetBatch(aMessage.Tokens, 1);
 			db.doForget();

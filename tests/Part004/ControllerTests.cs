@@ -76,6 +76,68 @@ namespace RenraVia.Tests.Part004
 		}
 
 		[Fact]
+		public void WithBNRMovingAMessageAndBackRestoresTheDatabase()
+		{
+			using(Fixture f = new Fixture())
+			{
+				f.Jmc.UseBNR = true;
+				f.LearnAll();
+				int tokens = f.Jmc.TokenCount;
+				double good = f.Jmc.classifyMessage(Fixture.GoodLike, ClassifyMethod.BNR).Propability;
+				double junk = f.Jmc.classifyMessage(Fixture.JunkLike, ClassifyMethod.BNR).Propability;
+				Message m = Fixture.Good[0];
+				Assert.True(f.Jmc.learnJunk(f.Jmc.classifyMessage(m, ClassifyMethod.BNR)));
+				Assert.True(f.Jmc.forget(f.Jmc.classifyMessage(m, ClassifyMethod.BNR)));
+				Assert.True(f.Jmc.learnGood(f.Jmc.classifyMessage(m, ClassifyMethod.PARSEONLY)));
+
+				Assert.Equal(tokens, f.Jmc.TokenCount);
+				Assert.Equal(good, f.Jmc.classifyMessage(Fixture.GoodLike, ClassifyMethod.BNR).Propability);
+				Assert.Equal(junk, f.Jmc.classifyMessage(Fixture.JunkLike, ClassifyMethod.BNR).Propability);
+			}
+		}
+
+		static Message Received(string from, string subject, string body)
+		{
+			return new LocalMessage("Content-Type: text/plain; charset=us-ascii\r\nMIME-Version: 1.0\r\nReceived: from mx.home.example by mail.home.example with SMTP\r\n"
+				+ "X-Mailer: Mailer 2.0\r\nFrom: " + from + "\r\nTo: me@home.example\r\n", subject, body, null);
+		}
+
+		[Fact]
+		public void WithBNRJunkTrainedAsGoodThenDeletedAsJunkLeavesGoodMailGood()
+		{
+			Message[] inboxJunk = {
+				Received("offers@pills.example", "Cheap pills offer", "Buy cheap pills now! Best viagra discount offer of the year, click here to order and save your money today."),
+				Received("sales@watches.example", "Discount watches", "Luxury watches at a discount price, order your replica watch today and get free shipping. Click here now."),
+				Received("promo@winner.example", "You are a winner", "Congratulations, you have won a prize! Claim your prize now, click here and enter your bank details to receive the money."),
+				Received("jobs@home.example", "Work from home", "Earn money from home, no experience needed. Start today and make thousands every week, click here to join.") };
+			Message[] good = {
+				Received("alice@work.example", "Project meeting tomorrow", "Hi team, the project meeting is tomorrow at ten in the small room. Please bring the report and the agenda, and let me know if you cannot make it. Thanks, Alice"),
+				Received("bob@work.example", "Report draft", "Hello, attached is the draft of the report for the project review. Please read it before the meeting and send me your comments by Friday. Regards, Bob"),
+				Received("carol@work.example", "Agenda for the review", "The review agenda: budget, schedule and the report. We will also plan the next steps of the project. See you at the meeting. Carol"),
+				Received("erin@work.example", "Lunch on Friday", "Hi, would you like to join us for lunch on Friday after the meeting? We could talk about the project plan. Cheers, Erin") };
+			Message[] junk = {
+				Received("cash@loan.example", "Loan approved", "Your loan is approved. Get cash today at the lowest rate, no credit check, click here to apply now."),
+				Received("date@singles.example", "Hot singles", "Meet hot singles in your area tonight, sign up free and click here to see photos now.") };
+			using(Fixture f = new Fixture())
+			{
+				f.Jmc.UseBNR = true;
+				foreach(Message m in inboxJunk.Concat(good))
+					f.Jmc.learnGood(f.Jmc.classifyMessage(m, ClassifyMethod.PARSEONLY));
+				foreach(Message m in junk)
+					f.Jmc.learnJunk(f.Jmc.classifyMessage(m, ClassifyMethod.PARSEONLY));
+				foreach(Message m in inboxJunk)
+					Assert.True(f.Jmc.learnJunk(f.Jmc.classifyMessage(m, ClassifyMethod.BNR)));
+
+				MessageClass goodProbe = f.Jmc.classifyMessage(Received("dave@work.example", "Meeting notes",
+					"Hi Alice, thanks for the meeting today. I have added my notes to the report and the project plan. Regards, Dave"), ClassifyMethod.BNR).Class;
+				MessageClass junkProbe = f.Jmc.classifyMessage(Received("deals@spam.example", "Cheap viagra offer",
+					"Order cheap viagra pills now, click here for a discount and save money today."), ClassifyMethod.BNR).Class;
+				Assert.Contains(goodProbe, new[]{ MessageClass.Good, MessageClass.PossibleGood });
+				Assert.Contains(junkProbe, new[]{ MessageClass.Junk, MessageClass.PossibleJunk });
+			}
+		}
+
+		[Fact]
 		public void FileDatabaseKeepsDataAfterReopenAndCreateNewEmptiesIt()
 		{
 			using(Fixture f = new Fixture())

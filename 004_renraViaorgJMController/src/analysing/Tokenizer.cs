@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using System.Globalization;
-using System.Text;
 using System.Text.RegularExpressions;
 using _veltavo.org.messaging;
 using renraVia.org.JMController.classifying;
@@ -148,16 +146,16 @@ namespace renraVia.org.JMController.analysing
 		}
 
 		/// <summary>
-		/// Noise reduction tokens: for each run of three neighbouring words of a part, the pattern
-		/// of their probabilities in steps of 0.1, e.g. "0.9 0.1 0.9". The words must have been
-		/// calculated.
+		/// Bayesian noise reduction on calculated words: in a run of three neighbouring words of a
+		/// part whose outer words lean the same way (probability 0.15 or more off 0.5), a middle
+		/// word leaning the other way is noise, unless it sits consistently in another run.
 		/// </summary>
-		public static IList createBNRTokens(ClassifyerMatrix matrix)
+		public static Hashtable findBNRNoise(ClassifyerMatrix matrix)
 		{
-			ArrayList ret = new ArrayList();
-			IList ordered = matrix.GetListOrderedClassifyers();
+			Hashtable noise = new Hashtable();
+			Hashtable consistent = new Hashtable();
 			ArrayList window = new ArrayList();
-			foreach(classifyer token in ordered)
+			foreach(classifyer token in matrix.GetListOrderedClassifyers())
 			{
 				if(token.Level != TokenLevel.SingleToken || token.Type != TokenType.Word)
 					continue;
@@ -166,19 +164,23 @@ namespace renraVia.org.JMController.analysing
 				window.Add(token);
 				if(window.Count > 3)
 					window.RemoveAt(0);
-				if(window.Count == 3)
+				int side = lean(token);
+				if(window.Count == 3 && side != 0 && lean((classifyer)window[0]) == side)
 				{
-					StringBuilder sb = new StringBuilder();
-					foreach(classifyer t in window)
-					{
-						if(sb.Length > 0)
-							sb.Append(' ');
-						sb.Append((Math.Round(t.Probability * 10) / 10).ToString("0.0", CultureInfo.InvariantCulture));
-					}
-					ret.Add(new classifyer(TokenLevel.TrippelToken, TokenType.BNR, sb.ToString(), token.Part, 0.5));
+					if(lean((classifyer)window[1]) == -side)
+						noise[window[1]] = true;
+					else if(lean((classifyer)window[1]) == side)
+						consistent[window[1]] = true;
 				}
 			}
-			return ret;
+			foreach(object token in consistent.Keys)
+				noise.Remove(token);
+			return noise;
+		}
+
+		private static int lean(classifyer token)
+		{
+			return token.Polarity < 0.15 ? 0 : Math.Sign(token.Probability - 0.5);
 		}
 	}
 }
