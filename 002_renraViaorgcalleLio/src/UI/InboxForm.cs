@@ -53,6 +53,9 @@ namespace renraVia.org.calleLio.UI
 				return;
 			}
 			Show();
+			// Mono loses the column headers of a list shown again after a Hide; setting the view restores them.
+			lvMessages.View = View.List;
+			lvMessages.View = View.Details;
 			if (WindowState == FormWindowState.Minimized)
 				WindowState = FormWindowState.Normal;
 			BringToFront();
