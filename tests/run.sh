@@ -3,5 +3,16 @@
 set -u
 cd "$(dirname "$0")/.."
 dotnet build RenraVia.sln -nologo -v q || exit 1
-mono "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
-  tests/bin/Debug/net48/RenraVia.Tests.dll -nologo -xml TestResults.xml
+run() {
+  rm -f TestResults.xml
+  mono "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
+    tests/bin/Debug/net48/RenraVia.Tests.dll -nologo -xml TestResults.xml
+}
+run; rc=$?
+# Mono 6.8's Windows Forms now and then dies natively (SIGSEGV, exit 134/139) before writing any
+# result; such a run says nothing about the tests, so it is run once more. Failures are not retried.
+if [ $rc -ge 128 ] && [ ! -f TestResults.xml ]; then
+  echo "test runner crashed natively (exit $rc); running once more"
+  run; rc=$?
+fi
+exit $rc

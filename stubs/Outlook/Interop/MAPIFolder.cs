@@ -76,13 +76,20 @@ namespace Microsoft.Office.Interop.Outlook
 				foreach ( string file in files )
 				{
 					string ext = Path.GetExtension( file ).ToLower();
-					if ( ext == ".eml" )
+					try
 					{
-						list.Add( new MailItem( this, file ) );
+						if ( ext == ".eml" )
+						{
+							list.Add( new MailItem( this, file ) );
+						}
+						else if ( ext == ".vcf" )
+						{
+							list.Add( new ContactItem( file ) );
+						}
 					}
-					else if ( ext == ".vcf" )
+					catch ( FileNotFoundException )
 					{
-						list.Add( new ContactItem( file ) );
+						// Moved away by another thread since the listing.
 					}
 				}
 				return new Items( list );

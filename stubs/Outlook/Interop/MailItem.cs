@@ -269,6 +269,15 @@ namespace Microsoft.Office.Interop.Outlook
 		/// </summary>
 		public void Save()
 		{
+			// A scan saves its flags while another thread may move the same item.
+			lock ( this )
+			{
+				saveFlags();
+			}
+		}
+
+		private void saveFlags()
+		{
 			ArrayList lines = new ArrayList();
 			foreach ( string line in _headerLines )
 			{
@@ -296,10 +305,13 @@ namespace Microsoft.Office.Interop.Outlook
 		/// </summary>
 		public object Move( MAPIFolder DestFldr )
 		{
-			string target = freeName( DestFldr.DirPath, Path.GetFileName( _file ) );
-			File.Move( _file, target );
-			_file = target;
-			_parent = DestFldr;
+			lock ( this )
+			{
+				string target = freeName( DestFldr.DirPath, Path.GetFileName( _file ) );
+				File.Move( _file, target );
+				_file = target;
+				_parent = DestFldr;
+			}
 			return this;
 		}
 
