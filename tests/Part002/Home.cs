@@ -52,7 +52,7 @@ namespace RenraVia.Tests.Part002
 			typeof( jcFactory ).GetField( "_appData", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 			jcFactory.ApplicationData["REG_KEY"] = RegKey;
 
-			copy( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "SampleStore" ), Store );
+			Part005.GlueStore.copy( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "SampleStore" ), Store );
 			Directory.CreateDirectory( Path.Combine( Store, "Good" ) );
 			foreach ( string name in new string[] { "01-meeting", "03-invoice", "05-lunch", "07-release" } )
 				File.Move( Path.Combine( Store, "Inbox", name + ".eml" ), Path.Combine( Store, "Good", name + ".eml" ) );
@@ -151,15 +151,6 @@ namespace RenraVia.Tests.Part002
 				}
 				Thread.Sleep( 20 );
 			}
-		}
-
-		private static void copy( string from, string to )
-		{
-			Directory.CreateDirectory( to );
-			foreach ( string file in Directory.GetFiles( from ) )
-				File.Copy( file, Path.Combine( to, Path.GetFileName( file ) ) );
-			foreach ( string dir in Directory.GetDirectories( from ) )
-				copy( dir, Path.Combine( to, Path.GetFileName( dir ) ) );
 		}
 
 		public void Dispose()

@@ -62,7 +62,7 @@ namespace RenraVia.Tests.Part005
 			return new ArrayList { Session[INBOX] };
 		}
 
-		private static void copy( string from, string to )
+		internal static void copy( string from, string to )
 		{
 			Directory.CreateDirectory( to );
 			foreach ( string file in Directory.GetFiles( from ) )
