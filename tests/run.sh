@@ -10,9 +10,12 @@ run() {
 }
 run; rc=$?
 # Mono 6.8's Windows Forms now and then dies natively (SIGSEGV, exit 134/139) before writing any
-# result; such a run says nothing about the tests, so it is run once more. Failures are not retried.
-if [ $rc -ge 128 ] && [ ! -f TestResults.xml ]; then
-  echo "test runner crashed natively (exit $rc); running once more"
-  run; rc=$?
-fi
+# result; such a run says nothing about the tests, so it is run again, twice at most. Failures are
+# not retried.
+for again in 1 2; do
+  if [ $rc -ge 128 ] && [ ! -f TestResults.xml ]; then
+    echo "test runner crashed natively (exit $rc); running again"
+    run; rc=$?
+  fi
+done
 exit $rc
