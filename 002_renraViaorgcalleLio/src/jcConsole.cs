@@ -765,6 +765,7 @@ namespace renraVia.org.calleLio
 				if("ASK".Equals(rcc))
 				{
 					String add = aMessage.FromAdress;
+					BuisyForm.CloseDisplay();
 					if(MessageBox.Show("Do you want to add the adress from ["+add+"] to your trusted Contact List ? ",
 						"RenraVia Contacts",MessageBoxButtons.YesNo) == DialogResult.Yes)
 					{
@@ -795,6 +796,7 @@ namespace renraVia.org.calleLio
 				if(this._blockListManager.White.isEnlisted(aMessage))
 				{
 					String add = aMessage.FromAdress;
+					BuisyForm.CloseDisplay();
 					if(MessageBox.Show("The Message you are deleting is from ["+add+"]! Do you want to remove ["
 						+add+"] from your Contact List ? ",
 						"RenraVia Contacts",MessageBoxButtons.YesNo) == DialogResult.Yes)

@@ -1,6 +1,7 @@
 // Stand-in for the mail client's add-in runtime loader: opens the client's store, finds the add-in's
 // startup class by its attribute, builds it with the runtime's services, starts it, shows the
-// explorer window and raises Shutdown when that window closes.
+// explorer window and raises Shutdown when that window closes. Like the mail client, it reports an
+// add-in whose start fails, or whose handler fails on the window thread, and goes on.
 using System;
 using System.IO;
 using System.Reflection;
@@ -62,9 +63,25 @@ namespace OutlookHost
 				copy( Path.Combine( home, "SampleStore" ), store );
 			}
 			Outlook.ApplicationClass application = new Outlook.ApplicationClass( store );
-			IStartup addIn = new Loader( application ).Start( args.Length > 1 ? args[1] : Path.Combine( home, "RenraViaOutlookAddin.dll" ) );
+			System.Windows.Forms.Application.SetUnhandledExceptionMode( System.Windows.Forms.UnhandledExceptionMode.CatchException );
+			System.Windows.Forms.Application.ThreadException += delegate( object sender, System.Threading.ThreadExceptionEventArgs e )
+			{
+				Console.Error.WriteLine( "Add-in handler failed: " + e.Exception );
+			};
+			IStartup addIn = null;
+			try
+			{
+				addIn = new Loader( application ).Start( args.Length > 1 ? args[1] : Path.Combine( home, "RenraViaOutlookAddin.dll" ) );
+			}
+			catch ( Exception e )
+			{
+				Console.Error.WriteLine( "Add-in failed to start and is not loaded: " + e );
+			}
 			System.Windows.Forms.Application.Run( application.ActiveExplorer() );
-			addIn.OnShutdown();
+			if ( addIn != null )
+			{
+				addIn.OnShutdown();
+			}
 		}
 
 		private static void copy( string from, string to )

@@ -14,9 +14,11 @@ namespace RenraVia.Tests.Part001
 		[InlineData(typeof(Tiger64), 8)]
 		public void SelfTestReturnsItsDigest(Type type, int length)
 		{
-			byte[] digest = ((TigerFull) Activator.CreateInstance(type)).SelfTest();
+			TigerFull tiger = (TigerFull) Activator.CreateInstance(type);
+			byte[] digest = tiger.SelfTest();
 			Assert.NotNull(digest);
 			Assert.Equal(length, digest.Length);
+			Assert.Equal(length * 8, tiger.HashSize);
 		}
 
 		[Fact]

@@ -107,6 +107,7 @@ namespace RenraVia.Tests.Part002
 			home.Install();
 			home.Deliver( "Good", "13-thanks.eml", "Tom Keller <tom.keller@example.net>", "Thanks for the payment", "Payment arrived, thanks.\r\nTom" );
 			jcConsole con = home.Start();
+			DateTime started = DateTime.Now;
 
 			con.learnAI( true, false );
 			Home.WaitFor( delegate { return !con.IsAItraining; } );
@@ -114,6 +115,7 @@ namespace RenraVia.Tests.Part002
 			Assert.Equal( 5, con.AI.GoodMessagesCount );
 			Assert.Equal( 6, con.AI.JunkMessagesCount );
 			Assert.Equal( 5, con.StatisticManager.InitialTrainingStatistic.NotRecon );
+			Assert.InRange( con.StatisticManager.InitialTrainingStatistic.Date, started, DateTime.Now );
 			Assert.Contains( "anna.berger@example.org", File.ReadAllText( jcFactory.ApplicationData["WHITELIST"] ) );
 		}
 

@@ -9,6 +9,7 @@ using renraVia.org.calleLio.UI.ConfigWizard;
 using RenraVia.Tests.Part002;
 using Xunit;
 using CW = renraVia.org.calleLio.UI.ConfigWizard.ConfigWizard;
+using JMC = renraVia.org.JMController;
 
 namespace RenraVia.Tests.Part002UI
 {
@@ -97,6 +98,45 @@ namespace RenraVia.Tests.Part002UI
 				Assert.True(rows.Contains(row), string.Join("|", new System.Collections.ArrayList(rows).ToArray()));
 				form.Close();
 			}
+		}
+
+		[Fact]
+		public void SettingsCancelKeepsTheContactsAndOKHandsBackTheEdits()
+		{
+			home.Install();
+			jcConsole con = home.Start();
+			_veltavo.org.messaging.Message mail = home.Mail(Home.GOOD, "Lunch tomorrow?");
+			con.AddContact(mail);
+			string[] buttons = { "buCancel", "buOK" };
+			int[] shown = new int[2];
+			for (int i = 0; i < 2; i++)
+			{
+				Timer timer = new Timer();
+				timer.Tick += delegate
+				{
+					timer.Stop();
+					foreach (Form f in Application.OpenForms)
+						if (f is SettingForm)
+						{
+							((TabControl)find(f, "tabControl1")).SelectedIndex = 2;
+							Control contacts = find(f, "clContacts");
+							ListBox list = (ListBox)find(contacts, "listBox1");
+							shown[i] = list.Items.Count;
+							list.SelectedIndex = list.Items.Count - 1;
+							click(contacts, "buDelete");
+							click(f, buttons[i]);
+							return;
+						}
+				};
+				timer.Start();
+				con.showSettings();
+				timer.Dispose();
+				if (i == 0)
+					Assert.Equal(JMC.blockList.BlockListType.whiteList, con.AI.classifyMessage(mail, JMC.ClassifyMethod.BNR).IsInBlockList);
+			}
+			Assert.Equal(new int[] { 1, 1 }, shown);
+			Assert.Equal(JMC.blockList.BlockListType.none, con.AI.classifyMessage(mail, JMC.ClassifyMethod.BNR).IsInBlockList);
+			Assert.DoesNotContain("@", System.IO.File.ReadAllText(renraVia.org.calleLio.factory.jcFactory.ApplicationData["WHITELIST"]));
 		}
 
 		[Fact]

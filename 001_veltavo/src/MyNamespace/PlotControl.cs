@@ -198,13 +198,13 @@ namespace MyNamespace
 		private float UntranslateX(int x)
 		{
 			float value=0;
-			value=(x-ClientRectangle.Left+kXAxisIndent)*XTickValue + XOrigin;
+			value=(x-ClientRectangle.Left-kXAxisIndent)*XTickValue/kScreenScale + XOrigin;
 			return value;
 		}
 		private float UntranslateY(int y)
 		{
 			float value=0;
-			value=(ClientRectangle.Bottom-(y+kYAxisIndent))*YTickValue + YOrigin;
+			value=(ClientRectangle.Bottom-(y+kYAxisIndent))*YTickValue/kScreenScale + YOrigin;
 			return value;
 		}				
 
@@ -212,7 +212,7 @@ namespace MyNamespace
 		{ 				
 			get
 			{
-				return (float)(UntranslateX(((PointI)m_points[m_nCurrentIndex]).X )*m_fXTickValue+XOrigin);
+				return UntranslateX(((PointI)m_points[m_nCurrentIndex]).X );
 
 			}				
 			set
@@ -226,7 +226,7 @@ namespace MyNamespace
 		{				
 			get
 			{
-				return (float) (UntranslateY(((PointI) m_points[m_nCurrentIndex] ).Y))*m_fYTickValue+YOrigin;
+				return UntranslateY(((PointI) m_points[m_nCurrentIndex] ).Y);
 
 			}	
 			set
@@ -465,9 +465,9 @@ namespace MyNamespace
 					ticKY=6;
 				}  
 				g.DrawLine(ThePen, ClientRectangle.Left+kYAxisIndent-ticKY
-					, ClientRectangle.Bottom-(position+kYAxisIndent)
+					, position
 					, ClientRectangle.Left+kYAxisIndent+ticKY
-					,ClientRectangle.Bottom-(position+kYAxisIndent));
+					,position);
 
 				
 				value=value+YTickValue;						

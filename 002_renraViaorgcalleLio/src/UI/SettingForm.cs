@@ -10,7 +10,8 @@ namespace renraVia.org.calleLio.UI
 	/// <summary>
 	/// The configuration window: junk and recover folders, training folders, the contact and the
 	/// block list, alerts, and the database and training actions of the console. Folder changes
-	/// are made on a copy that getSettings hands back when the user presses OK.
+	/// and list changes are made on copies that getSettings, getWhiteList and getBlackList hand
+	/// back when the user presses OK.
 	/// </summary>
 	public class SettingForm : System.Windows.Forms.Form
 	{
@@ -56,8 +57,8 @@ namespace renraVia.org.calleLio.UI
 		{
 			InitializeComponent();
 			_settings = (Settings)current.Clone();
-			_white = white;
-			_black = black;
+			_white = (contactList)white.Clone();
+			_black = (contactList)black.Clone();
 			clContacts.update(_white);
 			clBlocked.update(_black);
 			refreshFolders();

@@ -246,7 +246,7 @@ namespace renraVia.org.calleLio.messaging
                     if (data != null)
                     {
                         _initialTraining = StringToStatisticData(data);
-                        _initialTraining.Date = new DateTime((long)_initialTraining.Count); 
+                        _initialTraining.Date = new DateTime(long.Parse(data.Split(':')[2]));
                     }
                     else
                     {

@@ -10,7 +10,7 @@ namespace renraVia.org.JMController.blockList
 	/// A list of sender addresses kept in a file, one a line. An entry starting with '@' stands
 	/// for a whole domain. Addresses compare without case.
 	/// </summary>
-	public class contactList
+	public class contactList : ICloneable
 	{
 		private string _fileName;
 		private contactItemsProvider _provider;
@@ -91,6 +91,16 @@ namespace renraVia.org.JMController.blockList
 				return true;
 			int at = from.LastIndexOf('@');
 			return at > -1 && indexOf(from.Substring(at)) > -1;
+		}
+
+		/// <summary>
+		/// A copy with its own entries, kept in the same file.
+		/// </summary>
+		public object Clone()
+		{
+			contactList copy = (contactList)MemberwiseClone();
+			copy._items = new ArrayList(_items);
+			return copy;
 		}
 
 		public void persist()

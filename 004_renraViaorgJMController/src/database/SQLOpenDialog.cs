@@ -6,7 +6,7 @@ namespace renraVia.org.JMController.database
 {
 	/// <summary>
 	/// Asks for the SQL Server instance and the login: Windows authentication or SQL Server
-	/// user and password. Cancel answers DialogResult.Abort.
+	/// user and password. Cancel, and closing the window, answer DialogResult.Abort.
 	/// </summary>
 	public class SQLOpenDialog : Form
 	{
@@ -93,6 +93,13 @@ namespace renraVia.org.JMController.database
 			StartPosition = FormStartPosition.CenterScreen;
 			Text = "Open Microsoft SQL Server database";
 			ResumeLayout(false);
+		}
+
+		protected override void OnFormClosing(FormClosingEventArgs e)
+		{
+			if(DialogResult != DialogResult.OK)
+				DialogResult = DialogResult.Abort;
+			base.OnFormClosing(e);
 		}
 
 		private void rbSQL_CheckedChanged(object sender, EventArgs e)

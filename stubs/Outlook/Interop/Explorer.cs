@@ -56,6 +56,7 @@ namespace Microsoft.Office.Interop.Outlook
 			_list.Dock = DockStyle.Fill;
 			_list.View = View.Details;
 			_list.FullRowSelect = true;
+			_list.HideSelection = false;
 			_list.Columns.Add( "From", 200, HorizontalAlignment.Left );
 			_list.Columns.Add( "Subject", 320, HorizontalAlignment.Left );
 			_list.Columns.Add( "Received", 140, HorizontalAlignment.Left );

@@ -28,7 +28,9 @@ namespace Renravel.Tiger
 		public TigerFull( int passes )
 		{
 			_passes = passes;
-			HashSizeValue = 192;
+			Initialize();
+			// Each class reports the size of the digest its HashFinal returns.
+			HashSizeValue = HashFinal().Length * 8;
 			Initialize();
 		}
 

@@ -116,7 +116,7 @@ namespace renraVia.org.calleLio.UI.Training
 			this.chTrain.Name = "chTrain";
 			this.chTrain.Size = new System.Drawing.Size(420, 20);
 			this.chTrain.TabIndex = 0;
-			this.chTrain.Text = "Start the training when I press Next";
+			this.chTrain.Text = "Start the training when I press Finish";
 			// 
 			// chScratch
 			// 

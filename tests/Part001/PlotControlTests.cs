@@ -1,0 +1,25 @@
+using MyNamespace;
+using Xunit;
+
+namespace RenraVia.Tests.Part001
+{
+	public class PlotControlTests
+	{
+		[Fact]
+		public void PointsReadBackAsAdded()
+		{
+			using (PlotControl plot = new PlotControl())
+			{
+				plot.Size = new System.Drawing.Size(300, 200);
+				plot.AddPoint(0, 0);
+				plot.AddPoint(5, 5);
+				plot.CurrentIndex = 0;
+				Assert.Equal(0f, plot.XValue);
+				Assert.Equal(0f, plot.YValue);
+				plot.CurrentIndex = 1;
+				Assert.Equal(5f, plot.XValue);
+				Assert.Equal(5f, plot.YValue);
+			}
+		}
+	}
+}
