@@ -45,6 +45,8 @@ namespace renraVia.org.calleLio.UI.Training
 			sc.Add("");
 			addFolders(sc, "Junk Folders", _currentSetting[Settings.BAD]);
 			gFolders.TextBlock = sc;
+			// Next, or Finish where this is the wizard's last page, leaves the page and trains.
+			chTrain.Text = "Start the training when I press " + ((Control)FindForm().AcceptButton).Text.TrimEnd(' ', '>');
 			chTrain.Top = gFolders.Bottom + 12;
 			chScratch.Top = chTrain.Bottom + 2;
 			chSync.Top = chScratch.Bottom + 2;
@@ -116,7 +118,6 @@ namespace renraVia.org.calleLio.UI.Training
 			this.chTrain.Name = "chTrain";
 			this.chTrain.Size = new System.Drawing.Size(420, 20);
 			this.chTrain.TabIndex = 0;
-			this.chTrain.Text = "Start the training when I press Finish";
 			// 
 			// chScratch
 			// 

@@ -49,12 +49,13 @@ namespace _veltavo.org.wizard
 			pnPage.Controls.Clear();
 			page.Dock = DockStyle.Fill;
 			pnPage.Controls.Add(page);
-			page.populate();
-			Text = page.Title;
 			buBack.Enabled = index > 0;
 			buNext.Enabled = index < _pages.Count - 1;
 			buFinish.Enabled = index == _pages.Count - 1;
 			AcceptButton = buNext.Enabled ? buNext : buFinish;
+			// Populated once the buttons are set, so a page can name the one that leaves it.
+			page.populate();
+			Text = page.Title;
 		}
 
 		private WizardPage CurrentPage
