@@ -140,6 +140,45 @@ namespace RenraVia.Tests.Part002UI
 		}
 
 		[Fact]
+		public void SettingsKeepTheContactsThatTrainNowSyncedOnOK()
+		{
+			home.Install();
+			jcConsole con = home.Start();
+			_veltavo.org.messaging.Message mail = home.Mail(Home.GOOD, "Project meeting on Thursday");
+			Timer answer = new Timer();
+			answer.Tick += delegate
+			{
+				foreach (Form f in new System.Collections.ArrayList(Application.OpenForms))
+				{
+					if (f is LearnProgress && find(f, "buCancel").Text == "Close")
+						click(f, "buCancel");
+					foreach (Control b in f.Controls)
+						if (b is Button && b.Text.Replace("&", "") == "No")
+							((Button)b).PerformClick();
+				}
+			};
+			answer.Start();
+			Timer timer = new Timer();
+			timer.Tick += delegate
+			{
+				timer.Stop();
+				foreach (Form f in new System.Collections.ArrayList(Application.OpenForms))
+					if (f is SettingForm)
+					{
+						((TabControl)find(f, "tabControl1")).SelectedIndex = 5;
+						click(f, "buTrain");
+						click(f, "buOK");
+					}
+			};
+			timer.Start();
+			con.showSettings();
+			answer.Dispose();
+			timer.Dispose();
+			Assert.Equal(JMC.blockList.BlockListType.whiteList, con.AI.classifyMessage(mail, JMC.ClassifyMethod.BNR).IsInBlockList);
+			Assert.Contains("anna.berger@example.org", System.IO.File.ReadAllText(renraVia.org.calleLio.factory.jcFactory.ApplicationData["WHITELIST"]));
+		}
+
+		[Fact]
 		public void LearnProgressFollowsTheTrainingToItsEnd()
 		{
 			home.Install();

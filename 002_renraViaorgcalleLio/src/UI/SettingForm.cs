@@ -19,6 +19,7 @@ namespace renraVia.org.calleLio.UI
 		private Settings _settings;
 		private contactList _white;
 		private contactList _black;
+		private contactList _consoleWhite;
 
 		private System.Windows.Forms.TabControl tabControl1;
 		private System.Windows.Forms.TabPage tpDelivery;
@@ -57,6 +58,7 @@ namespace renraVia.org.calleLio.UI
 		{
 			InitializeComponent();
 			_settings = (Settings)current.Clone();
+			_consoleWhite = white;
 			_white = (contactList)white.Clone();
 			_black = (contactList)black.Clone();
 			clContacts.update(_white);
@@ -472,7 +474,13 @@ namespace renraVia.org.calleLio.UI
 				return;
 			// The training reads the console's folders, so the ones shown here are applied first.
 			_con.setNewSetting(_settings);
+			System.Collections.ArrayList before = new System.Collections.ArrayList(_consoleWhite.getItems());
 			_con.learnAI(scratch == DialogResult.Yes, true);
+			// The addresses the training's contact sync added to the console's list join the copy.
+			foreach(string adress in _consoleWhite.getItems())
+				if(!before.Contains(adress))
+					_white.AddContact(adress);
+			clContacts.update(_white);
 			refreshDatabase();
 		}
 
