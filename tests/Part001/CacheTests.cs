@@ -52,6 +52,9 @@ namespace RenraVia.Tests.Part001
 			Cache cache = new Cache(file);
 			cache["http://old.example/"] = entry;
 			Assert.Null(cache["http://old.example/"]);
+			// Storing it anew makes it live again.
+			cache["http://old.example/"] = new HRefEntry("new", "");
+			Assert.Equal("new", cache["http://old.example/"].Data);
 			cache.close();
 		}
 

@@ -1,3 +1,4 @@
+using System.Drawing;
 using MyNamespace;
 using Xunit;
 
@@ -19,6 +20,23 @@ namespace RenraVia.Tests.Part001
 				plot.CurrentIndex = 1;
 				Assert.Equal(5f, plot.XValue);
 				Assert.Equal(5f, plot.YValue);
+			}
+		}
+
+		[Fact]
+		public void ConnectedSeriesOfOnePointPaints()
+		{
+			using (PlotControl plot = new PlotControl())
+			using (Bitmap bitmap = new Bitmap(300, 200))
+			{
+				plot.Size = new Size(300, 200);
+				plot.ConnectPointsFlag = true;
+				plot.NumberOfPens = 2;
+				plot.AddPoint(0, 0);
+				plot.AddPen(1, Color.Red, 2);
+				plot.AddPoint(1, 1);
+				plot.AddPoint(2, 2);
+				plot.DrawToBitmap(bitmap, new Rectangle(0, 0, 300, 200));
 			}
 		}
 	}

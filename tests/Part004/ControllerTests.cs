@@ -6,6 +6,7 @@ using renraVia.org.JMController;
 using renraVia.org.JMController.blockList;
 using renraVia.org.JMController.classifying;
 using renraVia.org.JMController.database;
+using renraVia.org.JMController.features;
 using Xunit;
 
 namespace RenraVia.Tests.Part004
@@ -210,6 +211,14 @@ namespace RenraVia.Tests.Part004
 				Assert.Empty(found);
 			else
 				Assert.Contains(found.ToArray(), name => ((string)name).StartsWith(feature));
+		}
+
+		[Fact]
+		public void ConditionsMissTheSenderWithoutDomainAndEndOnAnEmptyWord()
+		{
+			Assert.False(new SenderMatcher(null, new StartsWith("spam.")).doesMatch(Fixture.Mail("nobody", "News", "Hello")));
+			System.Threading.Tasks.Task<bool> empty = System.Threading.Tasks.Task.Run(() => new ContainsWord("").doesMatch("word"));
+			Assert.True(empty.Wait(5000));
 		}
 	}
 }

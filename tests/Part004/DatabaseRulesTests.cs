@@ -73,6 +73,16 @@ namespace RenraVia.Tests.Part004
 			Assert.Equal(expected, new ProbeDB(good, bad).Round(value), 9);
 		}
 
+		[Fact]
+		public void ForgettingMoreThanStoredStopsAtZero()
+		{
+			Counts counts = new Counts(1, 2);
+			counts.GoodMINUS(3);
+			counts.BadMINUS(5);
+			Assert.Equal(0, counts.Good);
+			Assert.Equal(0, counts.Bad);
+		}
+
 		static string Script
 		{
 			get{ return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "renravia.renravel"); }

@@ -136,7 +136,7 @@ namespace MyNamespace
 			{
 				
 				// DrawLines needs at least two points, so connected mode needs more than one
-				// point. Each series must also hold at least two.
+				// point, and a series with fewer is not drawn.
 				if((m_bConnectPoints)&& (NumberOfPoints>1))
 				{ 
 					for(int n=0; n<NumberOfPens; n++ )
@@ -152,7 +152,8 @@ namespace MyNamespace
 							m_points2.Add(m_points[i]);
 						}
 				
-						g.DrawLines(m_Pens[n], GetGraphPoints(m_points2));
+						if(m_points2.Count>1)
+							g.DrawLines(m_Pens[n], GetGraphPoints(m_points2));
 				
 					}
 					return;
@@ -394,7 +395,7 @@ namespace MyNamespace
 			Font CourierFont=new Font("Arial", 8);
 
 			g.DrawString(this.LabelX, GraphFont, Brushes.Blue,
-				new PointF(50f, ClientRectangle.Bottom-15), new StringFormat() );  
+				new PointF(50f, ClientRectangle.Bottom-15) );  
 			float value=XOrigin;
 			int indexp=0;			
 			// A tick every 28 px from the axis start. Every fifth tick is labelled and drawn twice
@@ -477,7 +478,7 @@ namespace MyNamespace
 			aBrush.Dispose(); 
 			p2.Dispose();
 			CourierFont.Dispose();	
-			
+			aFormat.Dispose();
 		}
 		public Color LineColor
 		{

@@ -33,7 +33,7 @@ namespace renraVia.org.JMController.blockList
                 Logger.log("fileBasedContactProvider "+this._fileName);
                 // FileMode.Open throws FileNotFoundException when the file is missing, and the
                 // first catch handles that case.
-                stream = new FileStream(this._fileName, FileMode.Open);
+                stream = new FileStream(this._fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 StreamReader reader = new StreamReader(stream);
                 string line = "";
                 while (line!=null)

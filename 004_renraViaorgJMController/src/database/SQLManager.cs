@@ -233,8 +233,11 @@ namespace renraVia.org.JMController.database {
       Cursor = Cursors.WaitCursor ;
       // Windows authentication is also used whenever no uid is stored, even if WinNTAuthentication
       // is false.
-      if (NTAthentication||uid==null) sqlConnection.ConnectionString = @"workstation id="+Environment.MachineName+ @";packet size=8192;integrated security=SSPI;data source="+instance+@";persist security info=False";
-      else sqlConnection.ConnectionString = @"workstation id="+Environment.MachineName+ @";packet size=8192;Password="+pwd+@";User ID="+uid+@";data source="+instance+@";persist security info=False";
+      SqlConnectionStringBuilder csb = new SqlConnectionStringBuilder();
+      csb.WorkstationID = Environment.MachineName; csb.PacketSize = 8192; csb.DataSource = instance; csb.PersistSecurityInfo = false;
+      if (NTAthentication||uid==null) csb.IntegratedSecurity = true;
+      else { csb.Password = pwd; csb.UserID = uid; }
+      sqlConnection.ConnectionString = csb.ConnectionString;
       sqlConnection.Open();
      } catch( Exception eee) {
       BuisyForm.CloseDisplay();
@@ -297,6 +300,7 @@ namespace renraVia.org.JMController.database {
     public bool createNewRenraViaDatabase(
      string  restorePathFile 
      )   { 
+     DBCreator dDBCreater = null;
      try {
       if (restorePathFile==null) throw new SQLManagerException ("MSSQL create file is NULL!") ;
       if (!File.Exists(restorePathFile)) throw new SQLManagerException ("MSSQL File ["+restorePathFile+"] is missing!") ;
@@ -305,16 +309,17 @@ namespace renraVia.org.JMController.database {
       // file or any failure is reported to the user, and false is returned instead of an
       // exception.
       sSQLManager.Load(restorePathFile,SQLDatabase.REQUIRED_DATABASE_SCRIPT_VERSION);
-      DBCreator dDBCreater = new DBCreator(sSQLManager);
+      dDBCreater = new DBCreator(sSQLManager);
       dDBCreater.Show();
       dDBCreater.Refresh();
       string result = sSQLManager.executeCommands();
       Logger.log("SQL createNewRenraViaDatabase result:"+result) ;
-      dDBCreater.Close();
       return true;
      } catch( Exception eee) { 
       MessageBox.Show(eee.Message,"SQLManager - Create new RenraVia Database");
       return false;
+     } finally {
+      if (dDBCreater!=null) dDBCreater.Close();
      }
     }
     public void DeleteUserData( int userID )   { 
@@ -330,8 +335,8 @@ namespace renraVia.org.JMController.database {
      string  userName 
      )   { 
      int ret = -1;
-     sqlNewUser.Parameters["@username"].Value = userName ;
      lock(sqlConnection) {
+      sqlNewUser.Parameters["@username"].Value = userName ;
       sqlNewUser.ExecuteNonQuery() ;
       // The new user id comes back through the @ret output parameter. It is read inside the lock
       // so another call cannot overwrite it first.
@@ -345,9 +350,9 @@ namespace renraVia.org.JMController.database {
      )   { 
      string ret = null;
      try {
-      sqlLookUpInfo.Parameters["@key"].Value = key ;
-      sqlLookUpInfo.Parameters["@userID"].Value = userID ;
       lock(sqlConnection) {
+       sqlLookUpInfo.Parameters["@key"].Value = key ;
+       sqlLookUpInfo.Parameters["@userID"].Value = userID ;
        ret = ((string)sqlLookUpInfo.ExecuteScalar()) ;
       }
      } catch( Exception eee) {
@@ -366,18 +371,18 @@ namespace renraVia.org.JMController.database {
      // two callers can both choose INSERT.
      string oldvalue = GetProperty (key ,  userID );
      try {
-      if (oldvalue==null) {
-       sqlProperties.CommandText = @"	INSERT INTO [renraViaDB].[dbo].[Info] ([key],[value],[userID])  VALUES (@key,@value,@userID)";
-      }  else {
-       sqlProperties.CommandText = @"UPDATE [renraViaDB].[dbo].[Info] SET [value]=@value where [key]=@key and [userID]=@userID";
-      }
-      // CommandText is swapped on every call, so the command is prepared again each time; the
-      // parameters are set after Prepare and take effect at execution.
-      sqlProperties.Prepare () ;
-      sqlProperties.Parameters["@key"].Value = key ;
-      sqlProperties.Parameters["@value"].Value = avalue ;
-      sqlProperties.Parameters["@userID"].Value = userID ;
       lock(sqlConnection) {
+       if (oldvalue==null) {
+        sqlProperties.CommandText = @"	INSERT INTO [renraViaDB].[dbo].[Info] ([key],[value],[userID])  VALUES (@key,@value,@userID)";
+       }  else {
+        sqlProperties.CommandText = @"UPDATE [renraViaDB].[dbo].[Info] SET [value]=@value where [key]=@key and [userID]=@userID";
+       }
+       // CommandText is swapped on every call, so the command is prepared again each time, under
+       // the lock; the parameters are set after Prepare and take effect at execution.
+       sqlProperties.Prepare () ;
+       sqlProperties.Parameters["@key"].Value = key ;
+       sqlProperties.Parameters["@value"].Value = avalue ;
+       sqlProperties.Parameters["@userID"].Value = userID ;
        // Neither INSERT nor UPDATE returns a row, so ExecuteScalar gives null here and the method
        // returns null on success as well as on failure.
        ret = ((string)sqlProperties.ExecuteScalar()) ;
@@ -391,10 +396,10 @@ namespace renraVia.org.JMController.database {
      int userID ,
      string hash
      )   { 
-     sqlIsMessageRegistred.Parameters["@HashID"].Value = hash ;
-     sqlIsMessageRegistred.Parameters["@userID"].Value = userID ;
      object ret = null ;
      lock(sqlConnection) {
+      sqlIsMessageRegistred.Parameters["@HashID"].Value = hash ;
+      sqlIsMessageRegistred.Parameters["@userID"].Value = userID ;
       ret = sqlIsMessageRegistred.ExecuteScalar() ;
      }
      // No row for this hash and user means the message was never registered. A found Type is cast
@@ -410,12 +415,12 @@ namespace renraVia.org.JMController.database {
      int  type,
      renraVia.org.JMController.analysing.TokenizerType tokenizertype 
      ) {
-     sqlRegisterMessageHash.Parameters["@HashID"].Value = hash ;
-     sqlRegisterMessageHash.Parameters["@userID"].Value = userID ;
-     sqlRegisterMessageHash.Parameters["@Type"].Value = type ;
-     sqlRegisterMessageHash.Parameters["@TokenLevel"].Value = (int)tokenizertype.Level ;
-     sqlRegisterMessageHash.Parameters["@TokenizerData"].Value = tokenizertype.AnalyzerSettingData;
      lock(sqlConnection) {
+      sqlRegisterMessageHash.Parameters["@HashID"].Value = hash ;
+      sqlRegisterMessageHash.Parameters["@userID"].Value = userID ;
+      sqlRegisterMessageHash.Parameters["@Type"].Value = type ;
+      sqlRegisterMessageHash.Parameters["@TokenLevel"].Value = (int)tokenizertype.Level ;
+      sqlRegisterMessageHash.Parameters["@TokenizerData"].Value = tokenizertype.AnalyzerSettingData;
       sqlRegisterMessageHash.ExecuteNonQuery() ; 
      }
     }
@@ -423,9 +428,9 @@ namespace renraVia.org.JMController.database {
      int userID ,
      string hash
      ) {
-     sqlUnRegisterMessageHash.Parameters["@HashID"].Value = hash ;
-     sqlUnRegisterMessageHash.Parameters["@userID"].Value = userID ;
      lock(sqlConnection) {
+      sqlUnRegisterMessageHash.Parameters["@HashID"].Value = hash ;
+      sqlUnRegisterMessageHash.Parameters["@userID"].Value = userID ;
       sqlUnRegisterMessageHash.ExecuteNonQuery() ; 
      }
     }
@@ -436,26 +441,28 @@ namespace renraVia.org.JMController.database {
      string mood 
      ) {
      try {
-      sqlXMLLearn.Parameters["@data"].Value = tokens;
-      sqlXMLLearn.Parameters["@userID"].Value = userID;
-      sqlXMLLearn.Parameters["@value"].Value = aValue;
-      sqlXMLLearn.Parameters["@mood"].Value = mood;
       object aa ;
       lock(sqlConnection) {
+       sqlXMLLearn.Parameters["@data"].Value = tokens;
+       sqlXMLLearn.Parameters["@userID"].Value = userID;
+       sqlXMLLearn.Parameters["@value"].Value = aValue;
+       sqlXMLLearn.Parameters["@mood"].Value = mood;
        aa = sqlXMLLearn.ExecuteNonQuery();
       }
      } catch( Exception eee) {
       Logger.log( "XMLLearn  userID"+userID, eee ) ;
       Logger.log( "len="+tokens.Length+"  "+tokens) ;
-      // After a failure the connection is reopened when Broken or Closed so later calls can use
-      // it, but the original exception is still rethrown to the caller.
+      // After a failure the connection is reopened on renraViaDB when Broken or Closed so later
+      // calls can use it, but the original exception is still rethrown to the caller.
       if (sqlConnection.State == ConnectionState.Broken) {
        Logger.log( "SQL BROKEN : REOPEN") ;
        sqlConnection.Close();
        sqlConnection.Open( ) ;
+       sqlConnection.ChangeDatabase("renraViaDB");
       } else if ( sqlConnection.State == ConnectionState.Closed) {
        Logger.log( "SQL CLOSE : OPEN") ;
        sqlConnection.Open( ) ;
+       sqlConnection.ChangeDatabase("renraViaDB");
       }
       throw eee;
      }
@@ -465,11 +472,13 @@ namespace renraVia.org.JMController.database {
      string tokenXML
      ) {
      try {
-      sqlXMLQuery.Parameters["@data"].Value = tokenXML ;
-      sqlXMLQuery.Parameters["@userID"].Value = userID ;
-      // The reader is not taken under the connection lock and stays open after return, so until
-      // the caller closes it the shared connection is busy and the other commands on it will fail.
-      _reader = sqlXMLQuery.ExecuteReader( ) ;
+      lock(sqlConnection) {
+       sqlXMLQuery.Parameters["@data"].Value = tokenXML ;
+       sqlXMLQuery.Parameters["@userID"].Value = userID ;
+       // The reader is taken under the connection lock but stays open after return, so until the
+       // caller closes it the shared connection is busy and the other commands on it will fail.
+       _reader = sqlXMLQuery.ExecuteReader( ) ;
+      }
      } catch( Exception eee) {
       Logger.log( "SQLManager XMLQuery  userID" +userID, eee ) ;
       Logger.log( "len="+tokenXML.Length+"  "+tokenXML) ;
@@ -480,9 +489,11 @@ namespace renraVia.org.JMController.database {
        Logger.log( "SQL BROKEN : REOPEN") ;
        sqlConnection.Close();
        sqlConnection.Open( ) ;
+       sqlConnection.ChangeDatabase("renraViaDB");
       } else if ( sqlConnection.State == ConnectionState.Closed) {
        Logger.log( "SQL CLOSE : OPEN") ;
        sqlConnection.Open( ) ;
+       sqlConnection.ChangeDatabase("renraViaDB");
       }
       throw eee;
      }
@@ -516,8 +527,8 @@ namespace renraVia.org.JMController.database {
      SqlTransaction tx = null;
      try {
       lock(sqlConnection) {
-       // The transaction is started inside the lock, so if BeginTransaction throws, tx is still
-       // null in the catch block.
+       // The transaction is started inside the lock; if BeginTransaction throws, tx is still null
+       // and there is nothing to roll back.
        tx = sqlConnection.BeginTransaction();
        // Commands on a connection with an open local transaction must be enrolled in it, so the
        // command gets the current transaction before it runs.
@@ -529,7 +540,7 @@ namespace renraVia.org.JMController.database {
        tx.Commit();
       }
      }  catch ( Exception eee ) {
-      tx.Rollback();
+      if (tx!=null) tx.Rollback();
       MessageBox.Show("UpdateCounter error :curr"+eee.Message+" val="+aValue+" type="+type) ;
       throw eee ;
      }

@@ -62,12 +62,11 @@ namespace renraVia.org.JMController.database {
 
 		}
 		/// <summary>
-		/// The guard only checks for a positive count, so subtracting more than the current value
-		/// can still leave it below zero.
+		/// Subtracting more than the current value leaves the count at zero.
 		/// </summary>
 		public virtual void GoodMINUS(int i){
 			if(_numOfGoodMsg > 0){
-				_numOfGoodMsg-=i;
+				_numOfGoodMsg-=Math.Min(i, _numOfGoodMsg);
 				Modify();
 			}
 
@@ -81,7 +80,7 @@ namespace renraVia.org.JMController.database {
 		}
 		public virtual void BadMINUS(int i){
 			if(_numOfBadMsg > 0){
-				_numOfBadMsg-=i;	
+				_numOfBadMsg-=Math.Min(i, _numOfBadMsg);	
 				Modify();
 			}
 		}

@@ -57,7 +57,8 @@ namespace renraVia.org.JMController.features
                 {
                     // When an occurrence is inside a word, the search goes on after it, so "inx
                     // in" still matches "in".
-                    index = toMatch.IndexOf(_value, index + _value.Length);
+                    // An empty value moves on one character, up to the end.
+                    index = index < toMatch.Length ? toMatch.IndexOf(_value, index + Math.Max(_value.Length, 1)) : -1;
                 }
             
             }

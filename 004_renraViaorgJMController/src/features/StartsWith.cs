@@ -14,8 +14,7 @@ namespace renraVia.org.JMController.features
 		{
 		}
 		protected override bool doesMatchImp(string toMatch) {
-			// A null input here throws instead of returning false.
-			return toMatch.StartsWith(_value);
+			return toMatch != null && toMatch.StartsWith(_value);
 		}
 	}
 }

@@ -76,6 +76,7 @@ namespace Microsoft.Office.Interop.Outlook
 			refresh.Interval = 2000;
 			refresh.Tick += delegate { fillList(); };
 			refresh.Start();
+			Disposed += delegate { refresh.Dispose(); };
 		}
 
 		internal static TreeNode folderNode( MAPIFolder folder )

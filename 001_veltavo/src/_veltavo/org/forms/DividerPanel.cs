@@ -130,8 +130,10 @@ namespace _veltavo.org.forms
 			// The gradient stops 4 px short of the bottom. That strip keeps whatever the base
 			// background painted.
 			Rectangle rect = new Rectangle( 0, 0, this.Width, this.Height - 4);
-			LinearGradientBrush brush = new LinearGradientBrush(rect, hBegin, hEnd, LinearGradientMode.Vertical);
-			e.Graphics.FillRectangle(brush, rect);
+			if (rect.Width <= 0 || rect.Height <= 0)
+				return;
+			using (LinearGradientBrush brush = new LinearGradientBrush(rect, hBegin, hEnd, LinearGradientMode.Vertical))
+				e.Graphics.FillRectangle(brush, rect);
 		}
 		#endregion
 	}

@@ -71,6 +71,9 @@ namespace _veltavo.org.forms
 				(float) this.Height );
 			// The top uses integer division: Height 20 and Font.Height 13 give 10 - 6 = 4.
 			e.Graphics.DrawString( this.Text, this.Font, textColor, rect, stringFormat );
+			linGrBrush.Dispose();
+			textColor.Dispose();
+			stringFormat.Dispose();
 		}
 
 	}

@@ -103,12 +103,14 @@ namespace _veltavo.org.util
 			try
 			{
 				// FileMode.Create truncates an existing file.
-				FileStream fs = new FileStream (fileName, FileMode.Create);
-				StreamWriter w = new StreamWriter (fs);
-				w.Write (text);
-				w.Flush ();
-				w.Close ();
-				fs.Close ();
+				using (FileStream fs = new FileStream (fileName, FileMode.Create))
+				using (StreamWriter w = new StreamWriter (fs))
+				{
+					w.Write (text);
+					w.Flush ();
+					w.Close ();
+					fs.Close ();
+				}
 			}
 			catch (Exception ex)
 			{
@@ -121,18 +123,20 @@ namespace _veltavo.org.util
 			StringBuilder buffer = new StringBuilder ();
 			try
 			{
-				FileStream fs = new FileStream (fileName, FileMode.Open, FileAccess.Read, FileShare.Read);
-				StreamReader r = new StreamReader (fs);
-				String s = null;
-				while ((s = r.ReadLine ()) != null)
+				using (FileStream fs = new FileStream (fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
+				using (StreamReader r = new StreamReader (fs))
 				{
-					buffer.Append (s);
-					// Each line is followed by "\n\r", whatever the file used: "a\r\nb" becomes
-					// "a\n\rb\n\r".
-					buffer.Append ("\n\r");
+					String s = null;
+					while ((s = r.ReadLine ()) != null)
+					{
+						buffer.Append (s);
+						// Each line is followed by "\n\r", whatever the file used: "a\r\nb" becomes
+						// "a\n\rb\n\r".
+						buffer.Append ("\n\r");
+					}
+					r.Close ();
+					fs.Close ();
 				}
-				r.Close ();
-				fs.Close ();
 			}
 			catch (Exception e)
 			{

@@ -22,7 +22,11 @@ namespace _veltavo.org.util
 		}
 		public static void initNewLogger(String name, String root)
 		{
+			Logger old = myLogger;
 			myLogger = new Logger(name, root);
+			// The replaced logger's file is closed.
+			if (old != null)
+				old.close();
 		}
 		/// <summary>
 		/// Creates a default logger under the local application data folder on first use.
@@ -93,10 +97,13 @@ namespace _veltavo.org.util
 		}
 		public void close()
 		{
-			if (fileStream != null)
+			lock(this)
 			{
-				fileStream.Close();
-				fileStream=null;
+				if (fileStream != null)
+				{
+					fileStream.Close();
+					fileStream=null;
+				}
 			}
 		}
 

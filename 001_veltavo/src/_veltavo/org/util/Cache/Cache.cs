@@ -71,8 +71,9 @@ namespace _veltavo.org.util.Cache
 						}
 						else
 						{
-							// A null field in value leaves the stored field unchanged. Only the
-							// two data fields are copied.
+							// A null field in value leaves the stored field unchanged. The two
+							// data fields are copied and the expiry is renewed.
+							tmp._expire = value._expire;
 							if(value._data !=null)
 								tmp._data =value._data;
 							if(value._data2 !=null)

@@ -30,7 +30,7 @@ namespace _veltavo.org.util.Cache
 		public HRefEntry(String data, String data2)
 		{
 				// An entry expires seven days after it is constructed. The setter of an existing
-				// key does not move this expiry.
+				// key takes over this expiry.
 				_expire=DateTime.Now.AddDays(7).Ticks;
 				_data=data;
 				_data2 = data2;
