@@ -407,9 +407,10 @@ namespace renraVia.org.calleLio
 		#region AI Methodes
 		public void learnAI(bool fromScratch, bool modal)
 		{
-			if(fromScratch)
+			if(fromScratch && !IsAItraining)
 			{
 				// Training from scratch is abandoned if the old training data cannot be deleted.
+				// While a training runs, its data is left alone.
 				if(!_connection.deleteTrainingData())
 					return;
 			}
@@ -421,8 +422,8 @@ namespace renraVia.org.calleLio
 			}
 			else
 			{
-				// Scanning stays suspended during training. The finish handler resumes it after a
-				// Normal finish.
+				// Scanning stays suspended during training. The finish handler resumes it however
+				// the training ends.
 				this._Session.Suspend();
                 this._trainProcessor = new TrainingProcessor(_SettingManager.Current[Settings.GOOD].GetActiveFolders(),
                                                              _SettingManager.Current[Settings.BAD].GetActiveFolders(), this._jmc);
@@ -451,10 +452,10 @@ namespace renraVia.org.calleLio
 		}
 		private void _trainProcessor_OnHasFinished(FinishType type)
 		{
-			if(type!= FinishType.Normal)
-				return;
 			try
 			{
+				if(type!= FinishType.Normal)
+					return;
 				// Statistics are reset before the snapshot, so the snapshot reflects only this
 				// training.
 				_stm.Reset();
@@ -552,11 +553,16 @@ namespace renraVia.org.calleLio
 		public AIProofProcessor createProofProcessor()
 		{
 			// Clears the block list on the shared controller so proofs use message content only.
-			// It stays cleared until setBlockList is called again.
+			// It is set again when the proof has finished.
 			_jmc.setBlockList(null);
             AIProofProcessor aipp = new AIProofProcessor(_SettingManager.Current[Settings.GOOD].GetActiveFolders(),
                                                          _SettingManager.Current[Settings.BAD].GetActiveFolders(), this, _jmc);
+			aipp.OnHasFinished+=new OnFinish(_proofProcessor_OnHasFinished);
 			return aipp;
+		}
+		private void _proofProcessor_OnHasFinished(FinishType type)
+		{
+			_jmc.setBlockList(_blockListManager);
 		}
 		#endregion
 

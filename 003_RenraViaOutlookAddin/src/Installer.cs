@@ -75,8 +75,8 @@ namespace RenraViaOutlookAddin
 
             Updater.InstallPath = path;
 
-            // A security setup failure is shown to the user and the install is rolled back, so no
-            // half-configured install is left behind.
+            // A security setup failure is shown to the user and fails the install, which the
+            // installer then rolls back, so no half-configured install is left behind.
             try
             {
                 // A runtime without code access security (Mono) has no policy to extend, and
@@ -87,7 +87,7 @@ namespace RenraViaOutlookAddin
             catch(Exception ex)
             {
                 MessageBox.Show(ex.ToString());
-                this.Rollback(stateSaver);
+                throw new InstallException("Code access security could not be configured.", ex);
             }
         }
 

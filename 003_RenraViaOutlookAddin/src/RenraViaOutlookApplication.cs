@@ -136,8 +136,8 @@ namespace RenraViaOutlookAddin
         {
 
             // This uses the same condition as Startup, so Dispose is called only on the path where
-            // Startup tried to create the console.
-            if (!_outlookProcessExists)
+            // Startup created the console.
+            if (!_outlookProcessExists && this._con != null)
             {
                 this._con.Dispose();
             }

@@ -179,9 +179,9 @@ namespace _veltavo.org.messaging.OutlookGlue
 				// to catch late arrivals; items already marked "tmr" are excluded by the filter.
 				lastScan = lastScan.Subtract(new System.TimeSpan(7, 0, 0, 0));
 			}
-			// The date is written in day.month.year form for Restrict; the Mileage field doubles
-			// as the "already handled" flag.
-			string filter = "(NOT [Mileage]=\"tmr\") AND [receivedtime] >= \"" + lastScan.ToString("dd.MM.yyyy HH:mm") + "\" ";
+			// The date is written in the locale's short form, the one Restrict reads; the Mileage
+			// field doubles as the "already handled" flag.
+			string filter = "(NOT [Mileage]=\"tmr\") AND [receivedtime] >= \"" + lastScan.ToString("g") + "\" ";
 
 			log("scanForNewMessages :" + filter);
 			Outlook.Items matchedMessages = null;

@@ -120,6 +120,44 @@ namespace RenraVia.Tests.Part002
 		}
 
 		[Fact]
+		public void ATrainingThatFailsLetsTheScanGoOn()
+		{
+			home.Install();
+			jcConsole con = home.Start();
+			Directory.Delete( Path.Combine( home.Store, "Good" ), true );
+
+			con.learnAI( false, false );
+			Home.WaitFor( delegate { return !con.IsAItraining; } );
+			home.Deliver( "Inbox", "10-casino.eml", "Online Casino <bonus@casino-royal.example>", "Free $500 casino bonus waiting for you",
+				"Claim your free $500 bonus at our online casino!\r\nPlay now at http://casino-royal.example - win big tonight!" );
+			con.CheckNewMessages();
+			Home.WaitFor( delegate { return home.Has( "Junk E-mail", "10-casino.eml" ); } );
+		}
+
+		[Fact]
+		public void TheContactsCountAgainOnceAProofHasFinished()
+		{
+			home.Install();
+			jcConsole con = home.Start();
+			Message mail = home.Mail( Home.GOOD, "Project meeting on Thursday" );
+			con.AddContact( mail );
+
+			AIProofProcessor proof = con.createProofProcessor();
+			proof.start();
+			System.Windows.Forms.Form picker = null;
+			Home.WaitFor( delegate
+			{
+				foreach ( System.Windows.Forms.Form f in System.Windows.Forms.Application.OpenForms )
+					if ( f.GetType().Name == "FolderPicker" && f.IsHandleCreated )
+						picker = f;
+				return picker != null;
+			} );
+			picker.BeginInvoke( (System.Windows.Forms.MethodInvoker) delegate { picker.DialogResult = System.Windows.Forms.DialogResult.Cancel; } );
+			Home.WaitFor( delegate { return !proof.IsRunning; } );
+			Assert.Equal( BlockListType.whiteList, con.AI.classifyMessage( mail, ClassifyMethod.BNR ).IsInBlockList );
+		}
+
+		[Fact]
 		public void ShutdownSavesTheStatisticsAndReleasesTheDatabaseAndStore()
 		{
 			home.Install();

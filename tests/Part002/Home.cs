@@ -159,6 +159,7 @@ namespace RenraVia.Tests.Part002
 			{
 				if ( Con != null )
 					Con.Dispose();
+				App.ActiveExplorer().Dispose();
 			}
 			catch ( Exception )
 			{

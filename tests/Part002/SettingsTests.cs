@@ -56,5 +56,22 @@ namespace RenraVia.Tests.Part002
 			Assert.True( again.LocalMaschineProperties.AsBool( UserProperties.IsINSTALLED ) );
 			session.Dispose();
 		}
+
+		/// <summary>
+		/// Removing a folder listed before the default one leaves the same folder the default.
+		/// </summary>
+		[Fact]
+		public void RemovingAFolderBeforeTheDefaultKeepsTheDefault()
+		{
+			OutlookSession session = home.Session( "remove.inf" );
+			FolderList list = new FolderList();
+			list.addFolder( session[Home.GOOD] );
+			list.addFolder( session[Home.INBOX] );
+			list.Default = session[Home.INBOX];
+			list.removeFolder( session[Home.GOOD] );
+			Assert.NotNull( list.Default );
+			Assert.Equal( Home.INBOX, list.Default.FullName );
+			session.Dispose();
+		}
 	}
 }

@@ -47,7 +47,7 @@ namespace RenraVia.Tests.Part005
 		}
 
 		// The last scan saw mail up to 14 Mar 2006 16:48 +0100; later scans look back 7 days from there
-		// and skip mail already marked "tmr".
+		// and skip mail already marked "tmr", also where the locale writes the month first.
 		[Theory]
 		[InlineData( "Wed, 15 Mar 2006 08:00:00 +0100", "", true )]
 		[InlineData( "Wed, 15 Mar 2006 08:00:00 +0100", "X-Mileage: tmr\r\n", false )]
@@ -55,12 +55,15 @@ namespace RenraVia.Tests.Part005
 		[InlineData( "Mon, 06 Mar 2006 18:00:00 +0100", "", false )]
 		public void RescanFilterTakesUnmarkedMailOfTheLastWeek( string received, string extraHeader, bool found )
 		{
+			System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo( "en-US" );
 			using ( GlueStore store = new GlueStore() )
 			{
 				store.Session.scanForNewMessages();
 				List<string> got = newMail( store.Session );
 				store.Deliver( "09-new.eml", "Late", received, extraHeader );
 				store.Session.scanForNewMessages();
+				System.Threading.Thread.CurrentThread.CurrentCulture = culture;
 				Assert.Equal( found ? 1 : 0, got.Count );
 			}
 		}

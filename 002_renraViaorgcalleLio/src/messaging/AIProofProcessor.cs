@@ -116,6 +116,7 @@ namespace renraVia.org.calleLio.messaging
 			catch (Exception e)
 			{
 				Logger.log ("AIProofer ",e);
+				throw;
 			}
 			Logger.log ("Finish AIProofProcessor");
 		}
@@ -160,9 +161,8 @@ namespace renraVia.org.calleLio.messaging
 					_uncertain.Add (cm);
 					if (_folder != null)
 						cm.Message.CopyTo (_folder);
-					// OnError has no null check, so a listener must be attached before processing
-					// starts.
-					OnError ();
+					if (OnError != null)
+						OnError ();
 					return;
 				}
 
@@ -175,7 +175,8 @@ namespace renraVia.org.calleLio.messaging
 						_notRecognized.Add (cm);
 						if (_folder != null)
 							cm.Message.CopyTo (_folder);
-						OnError ();
+						if (OnError != null)
+							OnError ();
 					}
 					return;
 				}
@@ -189,7 +190,8 @@ namespace renraVia.org.calleLio.messaging
 						_wrongClassified.Add (cm);
 						if (_folder != null)
 							cm.Message.CopyTo (_folder);
-						OnError ();
+						if (OnError != null)
+							OnError ();
 					}
 					return;
 				}
@@ -215,14 +217,15 @@ namespace renraVia.org.calleLio.messaging
 				proofMessagesBelonging (type, cm);
 				// Progress is reported every ten messages and once more after the loop, so a
 				// folder of 25 reports at 0, 10, 20 and 25.
-				if ( (current%10)==0)
+				if ( (current%10)==0 && OnMakeProgress != null)
 				{
 					OnMakeProgress (1, current, max, currentTotal, maxTotal, f.FullName);
 				}
 				current++;
 				currentTotal++;
 			}
-			OnMakeProgress (1, current, max, currentTotal, maxTotal, f.FullName);
+			if (OnMakeProgress != null)
+				OnMakeProgress (1, current, max, currentTotal, maxTotal, f.FullName);
 		}
 
 		/// <summary>
@@ -233,10 +236,13 @@ namespace renraVia.org.calleLio.messaging
 			ArrayList result = new ArrayList ();
 			// Only uncertain messages of class BAD are returned; the list is built fresh on each
 			// call.
-			foreach (ClassifiedMessage cm in _uncertain)
+			lock (_proofSemaphore)
 			{
-				if ( cm.Class == MessageClass.PossibleJunk)
-					result.Add (cm);
+				foreach (ClassifiedMessage cm in _uncertain)
+				{
+					if ( cm.Class == MessageClass.PossibleJunk)
+						result.Add (cm);
+				}
 			}
 			
 			return result;
@@ -248,10 +254,13 @@ namespace renraVia.org.calleLio.messaging
 		public ArrayList getPossibleGood ()
 		{
 			ArrayList result = new ArrayList ();
-			foreach (ClassifiedMessage cm in _uncertain)
+			lock (_proofSemaphore)
 			{
-				if ( cm.Class == MessageClass.PossibleGood)
-					result.Add (cm);
+				foreach (ClassifiedMessage cm in _uncertain)
+				{
+					if ( cm.Class == MessageClass.PossibleGood)
+						result.Add (cm);
+				}
 			}
 			return result;
 		}
@@ -261,13 +270,19 @@ namespace renraVia.org.calleLio.messaging
 		/// </summary>
 		public ArrayList getNotRecognizedList ()
 		{
-			// Returns the live list, so callers see later removals and additions.
-			return _notRecognized;
+			// Returns a copy, so callers can go through it while the proof adds to the list.
+			lock (_proofSemaphore)
+			{
+				return (ArrayList) _notRecognized.Clone ();
+			}
 		}
 
 		public void removeNotRecognizedList (ClassifiedMessage cm)
 		{
-			_notRecognized.Remove (cm);
+			lock (_proofSemaphore)
+			{
+				_notRecognized.Remove (cm);
+			}
 		}
 
 		/// <summary>
@@ -275,12 +290,18 @@ namespace renraVia.org.calleLio.messaging
 		/// </summary>
 		public ArrayList getWrongClassifiedList ()
 		{
-			return _wrongClassified;
+			lock (_proofSemaphore)
+			{
+				return (ArrayList) _wrongClassified.Clone ();
+			}
 		}
 
 		public void removeWrongClassifiedList (ClassifiedMessage cm)
 		{
-			_wrongClassified.Remove (cm);
+			lock (_proofSemaphore)
+			{
+				_wrongClassified.Remove (cm);
+			}
 		}
 
 		/// <summary>
@@ -289,10 +310,13 @@ namespace renraVia.org.calleLio.messaging
 		public ArrayList getUncertainList ()
 		{
 			ArrayList result = new ArrayList ();
-			foreach (ClassifiedMessage cm in _uncertain)
+			lock (_proofSemaphore)
 			{
-				if ( cm.Class == MessageClass.Uncertain)
-					result.Add (cm);
+				foreach (ClassifiedMessage cm in _uncertain)
+				{
+					if ( cm.Class == MessageClass.Uncertain)
+						result.Add (cm);
+				}
 			}
 			return result;
 		}

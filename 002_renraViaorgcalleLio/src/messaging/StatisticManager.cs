@@ -76,11 +76,19 @@ namespace renraVia.org.calleLio.messaging
             return sd;
         }
         /// <summary>
-        /// Saves any pending changes when the object is finalized.
+        /// Tries to save any pending changes when the object is finalized. This runs on the
+        /// finalizer thread, where the connection may already be closed or finalized, so a failed
+        /// save is dropped rather than ending the process.
         /// </summary>
         ~StatisticManager()
         {
-            close();
+            try
+            {
+                close();
+            }
+            catch (Exception)
+            {
+            }
         }
         private void putStatistic(StatisticData data)
         {            
@@ -261,19 +269,21 @@ namespace renraVia.org.calleLio.messaging
             Logger.log("save Statisticts ");
             storeDatabaseStatistsic();
 
-            FileStream aFileStream = new FileStream(jcFactory.ApplicationData["STATTINF"], FileMode.Create);
-            BinaryWriter writer = new BinaryWriter(aFileStream);
-
-            writer.Write(VERSION.ToString());
-            writer.Write(_created.Ticks);
-
-            writer.Write(_dataTable.Count);
-            foreach (StatisticData ti in _dataTable.Values)
+            using (FileStream aFileStream = new FileStream(jcFactory.ApplicationData["STATTINF"], FileMode.Create))
             {
-                ti.writeInto(writer);
+                BinaryWriter writer = new BinaryWriter(aFileStream);
+
+                writer.Write(VERSION.ToString());
+                writer.Write(_created.Ticks);
+
+                writer.Write(_dataTable.Count);
+                foreach (StatisticData ti in _dataTable.Values)
+                {
+                    ti.writeInto(writer);
+                }
+                aFileStream.Flush();
+                aFileStream.Close();
             }
-            aFileStream.Flush();
-            aFileStream.Close();
             _hasChanged = false;
             Logger.log("saved");
         }

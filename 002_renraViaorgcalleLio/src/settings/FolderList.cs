@@ -80,7 +80,12 @@ namespace renraVia.org.calleLio.settings
 
     public void removeFolder(Folder folder)
     {
+      int index = _folders.IndexOf(folder);
       _folders.Remove(folder);
+      if (index == _default)
+        _default = -1;
+      else if (index >= 0 && index < _default)
+        _default--;
     }
 
     public void removeFolder(string folder)

@@ -103,13 +103,14 @@ namespace renraVia.org.calleLio.update
 			// Critical is reset first so an earlier notice cannot leave it set.
 			_data[CRITICAL]="false";
 			_exp = null;
-			StreamReader strm = null;
+			Stream strm = null;
 			
 			try
 			{
 				HttpWebRequest req = (HttpWebRequest)WebRequest.Create(_data[UPDATEINFOURL]);
 				HttpWebResponse res = (HttpWebResponse)req.GetResponse();
-				strm = new StreamReader (res.GetResponseStream (), Encoding.ASCII);
+				// Loaded from the stream, so the document's declared encoding decides the decoding.
+				strm = res.GetResponseStream ();
 				XmlDocument xml = new XmlDocument ();
 				// No resolver is set, so the loaded document fetches no external entities.
 				xml.XmlResolver = null;
@@ -146,6 +147,8 @@ namespace renraVia.org.calleLio.update
 						_data[CHANGESTITLE] = l.Attributes["title"].InnerText;
 						foreach (XmlNode n in l)
 						{
+							if (!(n is XmlElement))
+								continue;
 							att = n.Attributes["type"].InnerText;
 							String t = n.InnerText;
 							// Each change becomes one line "type:text", for example "fix:Crash on
@@ -163,7 +166,7 @@ namespace renraVia.org.calleLio.update
 					{
 						// A global message of type CRITICAL marks the whole notice critical even
 						// without a version node.
-						String att = gm.Attributes["type"].InnerText;
+						String att = gm.Attributes["type"] == null ? null : gm.Attributes["type"].InnerText;
 						if ("CRITICAL".Equals (att))
 							_data[CRITICAL] = "true";
 						_data[GLOBALMESSAGE] = gm.InnerText;

@@ -205,11 +205,7 @@ namespace Microsoft.Office.Interop.Outlook
 
 		private static DateTime parseDate( string value )
 		{
-			DateTime d;
-			if ( DateTime.TryParseExact( value.Trim(), new string[] { "dd.MM.yyyy HH:mm", "dd.MM.yyyy" }, CultureInfo.CurrentCulture, DateTimeStyles.None, out d ) )
-			{
-				return d;
-			}
+			// Like the client, dates are read in the user's locale.
 			return DateTime.Parse( value, CultureInfo.CurrentCulture );
 		}
 	}
