@@ -179,6 +179,37 @@ namespace RenraVia.Tests.Part002UI
 		}
 
 		[Fact]
+		public void DeliveryPageShownAgainKeepsTheDisabledContactSetting()
+		{
+			home.Install();
+			jcConsole con = home.Start();
+			using (DeliveryUI page = new DeliveryUI())
+			{
+				page.setConsole(con);
+				con.Properties.setProperty(UserProperties.ADDRECOVERCONTACT, "ADD");
+				page.update(con.FolderSettings);
+				con.Properties.setProperty(UserProperties.ADDRECOVERCONTACT, "DISABLED");
+				page.update(con.FolderSettings);
+				page.save();
+			}
+			Assert.Equal("DISABLED", con.Properties.AsString(UserProperties.ADDRECOVERCONTACT));
+		}
+
+		[Fact]
+		public void NewMailSpinnerEndsWithTheAlertAndDoesNotKeepTheProcess()
+		{
+			NewMailAlertForm alert = new NewMailAlertForm(null, null);
+			alert.Show();
+			alert.Hide();
+			alert.doStart();
+			System.Threading.Thread spinner = (System.Threading.Thread)typeof(NewMailAlertForm)
+				.GetField("notifyIconWorker", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(alert);
+			Assert.True(spinner.IsBackground);
+			alert.Dispose();
+			Assert.True(spinner.Join(5000));
+		}
+
+		[Fact]
 		public void LearnProgressFollowsTheTrainingToItsEnd()
 		{
 			home.Install();

@@ -31,7 +31,7 @@ namespace renraVia.org.calleLio.UI {
 			InitializeComponent ();
 			// Runs after InitializeComponent, so these widths replace the designer sizes; the list
 			// ends 32 pixels left of the button column.
-			listBox1.Width = buAdd.Left - 32 - buAdd.Width;
+			listBox1.Width = buAdd.Left - 32 - listBox1.Left;
 			// With the group box at 488 wide, these controls become 388.
 			lbCurrent.Width = groupBox1.Width - 100;
 			label5.Width = groupBox1.Width - 100;

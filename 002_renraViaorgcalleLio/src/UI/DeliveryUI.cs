@@ -271,10 +271,11 @@ namespace renraVia.org.calleLio.UI
 
 			String value = _con.Properties.AsString (UserProperties.ADDRECOVERCONTACT);
 			
-			// Any stored value other than ASK or ADD leaves the ask box disabled and ticked, and
-			// chAddContact keeps its current state.
+			// Any stored value other than ASK or ADD clears chAddContact and leaves the ask box
+			// disabled and ticked.
 			chAskAddContact.Enabled = false;
 			chAskAddContact.Checked = true;
+			chAddContact.Checked = false;
 			if ("ASK".Equals (value))
 			{
 				chAddContact.Checked = true;
@@ -300,7 +301,7 @@ namespace renraVia.org.calleLio.UI
 				_currentSetting[Settings.SPAM].clear ();
 				_currentSetting[Settings.SPAM].addFolder  (f);
 				_currentSetting[Settings.SPAM].Default  = f;
-				refresh ();
+				tbJunkFolder.Text = _currentSetting.DefaultSPAM == null ? "" : _currentSetting.DefaultSPAM.FullName;
 			}
 		}
 
@@ -313,7 +314,7 @@ namespace renraVia.org.calleLio.UI
 				// removing the others.
 				_currentSetting[Settings.INBOXES].addFolder  (f);
 				_currentSetting[Settings.INBOXES].Default  = f;
-				refresh ();
+				tbInbox.Text	  = _currentSetting.DefaultInbox == null ? "" : _currentSetting.DefaultInbox.FullName;
 			}
 		}
 

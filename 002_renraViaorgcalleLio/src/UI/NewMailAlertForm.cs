@@ -34,6 +34,7 @@ namespace renraVia.org.calleLio.UI
 		private int messageLength = 32;
 		private System.Windows.Forms.MenuItem menuItem6;
 		private Thread notifyIconWorker;
+		private System.Collections.Hashtable spinnerIcons = new System.Collections.Hashtable();
 		private System.Windows.Forms.MenuItem menuItem8;
 		private System.Windows.Forms.MenuItem menuItem9;
 		private System.Windows.Forms.MenuItem menuItem10;
@@ -157,9 +158,8 @@ namespace renraVia.org.calleLio.UI
 		private delegate void CallBack();
 		public void doStart()
 		{
-			// StartIcon runs before marshalling, so the spinner thread starts from whichever
-			// thread calls this. When it is already running, the call returns at once.
-			this.StartIcon();
+			// StartIcon runs after marshalling, so the spinner thread is started from the UI
+			// thread. When it is already running, the call returns at once.
 			if (this.InvokeRequired)
 			{
 				try {
@@ -171,6 +171,7 @@ namespace renraVia.org.calleLio.UI
 					Logger.log("NewMail:", e);
 				}
 			}
+			this.StartIcon();
 			this.pictureBox1.Image = this.imageList1.Images[5];
 			this.llFrom.Text  = "Processing new messages";
 			this.llTitle.Text = " ";
@@ -257,11 +258,11 @@ namespace renraVia.org.calleLio.UI
 			Rectangle workArea = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea;
 			Rectangle form = this.Bounds;
 
-			// The origin is subtracted from the width and height, so the popup lands 6 px in from
-			// the right and bottom edges only when the working area starts at 0,0. This point is
+			// The origin is added to the width and height, so the popup lands 6 px in from the
+			// right and bottom edges of the working area wherever it starts. This point is
 			// the form's top-left at position 0; worker_OnWork lifts it from there.
-			int opaqueAlertWindowLeft = workArea.Width - workArea.X - form.Width - 6;
-			int opaqueAlertWindowBottom = workArea.Height - workArea.Y - 6;
+			int opaqueAlertWindowLeft = workArea.Width + workArea.X - form.Width - 6;
+			int opaqueAlertWindowBottom = workArea.Height + workArea.Y - 6;
 			return new Point(opaqueAlertWindowLeft,opaqueAlertWindowBottom);
 		}
 
@@ -306,13 +307,14 @@ namespace renraVia.org.calleLio.UI
 		}
 		
 		private void StartIcon(){
-			// Only one spinner thread runs at a time; a thread that exists but is not Running (for
-			// example sleeping between frames) is aborted and replaced.
-			if (this.notifyIconWorker != null && this.notifyIconWorker.ThreadState == ThreadState.Running)
+			// Only one spinner thread runs at a time; a thread that is still alive (also while it
+			// sleeps between frames) is kept.
+			if (this.notifyIconWorker != null && this.notifyIconWorker.IsAlive)
 				return;
 			if (this.notifyIconWorker != null) 
 				this.notifyIconWorker.Abort();
 			this.notifyIconWorker = new Thread(new ThreadStart(this._spinning_icon_worker));
+			this.notifyIconWorker.IsBackground = true;
 			this.notifyIconWorker.Start();
 		}
 		
@@ -349,8 +351,11 @@ namespace renraVia.org.calleLio.UI
 		    {
 				this.Invoke(new NewMailAlertForm.SetIconCall(this.setIcon), new object[]{number});
 		    }else{
-				// Each frame builds a new icon from a GDI handle obtained by GetHicon.
-				this.notifyIcon1.Icon = System.Drawing.Icon.FromHandle(((System.Drawing.Bitmap)this.iconsList.Images[number]).GetHicon());
+				// Each frame image gets its icon, with its GDI handle from GetHicon, only once;
+				// later turns reuse it.
+				if (!this.spinnerIcons.Contains(number))
+					this.spinnerIcons[number] = System.Drawing.Icon.FromHandle(((System.Drawing.Bitmap)this.iconsList.Images[number]).GetHicon());
+				this.notifyIcon1.Icon = (System.Drawing.Icon)this.spinnerIcons[number];
 	    	}
 		}
 
@@ -362,6 +367,8 @@ namespace renraVia.org.calleLio.UI
 		{
 			if( disposing )
 			{
+				if (this.notifyIconWorker != null)
+					this.notifyIconWorker.Abort();
 				if (components != null) 
 				{
 					components.Dispose();
@@ -569,6 +576,7 @@ namespace renraVia.org.calleLio.UI
 			this.llBody.TabIndex = 4;
 			this.llBody.TabStop = true;
 			this.llBody.Text = "a Text";
+			this.llBody.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.llBody_LinkClicked);
 			// 
 			// llTitle
 			// 
@@ -581,6 +589,7 @@ namespace renraVia.org.calleLio.UI
 			this.llTitle.TabIndex = 3;
 			this.llTitle.TabStop = true;
 			this.llTitle.Text = "From:";
+			this.llTitle.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.llTitle_LinkClicked);
 			// 
 			// llFrom
 			// 
@@ -593,6 +602,7 @@ namespace renraVia.org.calleLio.UI
 			this.llFrom.TabIndex = 2;
 			this.llFrom.TabStop = true;
 			this.llFrom.Text = "Processing new messages";
+			this.llFrom.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.llFrom_LinkClicked);
 			// 
 			// NewMailAlertForm
 			// 
@@ -641,22 +651,25 @@ namespace renraVia.org.calleLio.UI
 		}
 
 		/// <summary>
-		/// These handlers open the message last shown by showMessage; currentMessage is null until
-		/// the first message arrives.
+		/// These handlers open the message last shown by showMessage; until the first message
+		/// arrives currentMessage is null and a click opens nothing.
 		/// </summary>
 		private void llFrom_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
-			this.currentMessage.Message.display();
+			if (this.currentMessage != null)
+				this.currentMessage.Message.display();
 		}
 
 		private void llTitle_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
-			this.currentMessage.Message.display();
+			if (this.currentMessage != null)
+				this.currentMessage.Message.display();
 		}
 
 		private void llBody_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
-			this.currentMessage.Message.display();
+			if (this.currentMessage != null)
+				this.currentMessage.Message.display();
 		}
 
 		private void notifyIcon1_DoubleClick(object sender, System.EventArgs e)
