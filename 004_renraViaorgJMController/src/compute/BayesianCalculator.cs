@@ -44,8 +44,7 @@ namespace renraVia.org.JMController.compute
 					Good=  Bayesian(Good,prob);
 				}else{				}
 			}
-			double dval = Bayesian(Bad,Good);
-			return dval;
+			return Bayesian(Bad,Good);
 		}
 
 		public static void test(){

@@ -222,8 +222,7 @@ namespace renraVia.org.JMController.database {
 			}
 
 			double num = Math.Max(1.0d-dbPrecicion , Math.Min(dbPrecicion, value));
-			num = MathEx.RoundSignificantDigits(num,digits);
-			return num;
+			return MathEx.RoundSignificantDigits(num,digits);
 		}
 
 		protected internal classifyer calculateClassifyerPropability(TokenCount rec, classifyer token){
@@ -232,13 +231,11 @@ namespace renraVia.org.JMController.database {
 				return token;
 			}
 			
-			double thisPRECISION = token.PRECISION;
-			double probability = calculateProbability(rec,token.BIAS,thisPRECISION,token.HapaxProbability);
+			double probability = calculateProbability(rec,token.BIAS,token.PRECISION,token.HapaxProbability);
 
 			probability = roundToDatabasePrecision(probability);
 
-			ClassifyerProbability calc = new ClassifyerProbability(probability,rec);
-			token.Calculation = calc;
+			token.Calculation = new ClassifyerProbability(probability,rec);
 			return token;
 		}
 		protected internal  double calculateProbability(TokenCount rec, int BIAS,double precision,double earlyProbability){

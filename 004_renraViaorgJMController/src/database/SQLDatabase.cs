@@ -579,8 +579,7 @@ namespace renraVia.org.JMController.database
 			catch (Exception ex)
 			{
 				Logger.log("SQLDatabase CreateNewDatabase error!", ex);
-				String text		= ex.Message;
-				MessageBox.Show(text, "SQLDatabase - Cannot create new Database!");
+				MessageBox.Show(ex.Message, "SQLDatabase - Cannot create new Database!");
 				return false;
 			}
 			finally

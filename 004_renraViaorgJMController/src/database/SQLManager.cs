@@ -405,8 +405,7 @@ namespace renraVia.org.JMController.database {
      // No row for this hash and user means the message was never registered. A found Type is cast
      // straight to the mood enum, so stored values must match its members.
      if(ret==null) return mood.Unknown;
-     int itype = (int)ret;
-     return (mood)itype;
+     return (mood)(int)ret;
     }
 
     public void RegisterMessageHash(

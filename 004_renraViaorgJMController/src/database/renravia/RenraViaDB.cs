@@ -135,8 +135,7 @@ namespace renraVia.org.JMController.database.renravia
             bool initMode = false;
             try
             {
-                long ws = Environment.WorkingSet;
-                Logger.log("RenraViaDB : Working Set=" + ws);
+                Logger.log("RenraViaDB : Working Set=" + Environment.WorkingSet);
 
                 this.storage.Open(dbName, pagePoolSize);
                 dbRoot = (Root)storage.Root;
@@ -565,9 +564,8 @@ namespace renraVia.org.JMController.database.renravia
 
 			lock (this)
 			{
-				TokenCount tokenCount = null;
 				// Unlike learn, exceptions here propagate to the caller of forgetBatch.
-				tokenCount = this.requestClassifyer(token);
+				TokenCount tokenCount = this.requestClassifyer(token);
 				if (mood.Good == _learningMood)
 				{
 					tokenCount.GoodMINUS(numAppearence);
