@@ -247,8 +247,6 @@ namespace renraVia.org.JMController.database {
 		/// </summary>
 		protected internal double  calculateProbabilityRobinson(TokenCount rec, int BIAS, double precision,  double earlyProbability)
 		{
-			int numMessagesBad = _messageCount.Bad;
-			int numMessages = _messageCount.Good;
 			double s = 0.10;  
 			double n = (double)rec.Count;  
 			double grahamProbabilty = calculateGrahamProbability(rec,BIAS,precision,earlyProbability);

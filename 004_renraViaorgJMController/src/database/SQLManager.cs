@@ -440,13 +440,12 @@ namespace renraVia.org.JMController.database {
      string mood 
      ) {
      try {
-      object aa ;
       lock(sqlConnection) {
        sqlXMLLearn.Parameters["@data"].Value = tokens;
        sqlXMLLearn.Parameters["@userID"].Value = userID;
        sqlXMLLearn.Parameters["@value"].Value = aValue;
        sqlXMLLearn.Parameters["@mood"].Value = mood;
-       aa = sqlXMLLearn.ExecuteNonQuery();
+       sqlXMLLearn.ExecuteNonQuery();
       }
      } catch( Exception eee) {
       Logger.log( "XMLLearn  userID"+userID, eee ) ;
