@@ -97,8 +97,8 @@ namespace renraVia.org.JMController.classifying
 				this._tokensMap[cf] = one + (int)oSeen;
 
                 int index = this._tokensMap.IndexOfKey(cf);
-                classifyer tokClone = (classifyer)this._tokensMap.GetKey(index);
-                this._listOrdered.Add(tokClone);
+                classifyer storedToken = (classifyer)this._tokensMap.GetKey(index);
+                this._listOrdered.Add(storedToken);
 			}
 		}
 

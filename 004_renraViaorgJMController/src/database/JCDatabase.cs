@@ -209,8 +209,8 @@ namespace renraVia.org.JMController.database {
 		/// 1 minus precision to precision, then rounded to that many significant digits.
 		/// </summary>
 		public double roundToDatabasePrecision(double value){
-			int num2 = this.Count - this.lastCount;
-			if(dbPrecicion.Equals(double.NaN) || num2>100)
+			int newMessages = this.Count - this.lastCount;
+			if(dbPrecicion.Equals(double.NaN) || newMessages>100)
 			{
 				this.lastCount = this.Count;
 				if( this.lastCount > 100){
@@ -221,8 +221,8 @@ namespace renraVia.org.JMController.database {
 				this.dbPrecicion = Math.Round(Math.Max( MathEx.CalculatePrecisionOf( (double)Count ),0.9),digits);
 			}
 
-			double num = Math.Max(1.0d-dbPrecicion , Math.Min(dbPrecicion, value));
-			return MathEx.RoundSignificantDigits(num,digits);
+			double clamped = Math.Max(1.0d-dbPrecicion , Math.Min(dbPrecicion, value));
+			return MathEx.RoundSignificantDigits(clamped,digits);
 		}
 
 		protected internal classifyer calculateClassifyerPropability(TokenCount rec, classifyer token){
@@ -263,7 +263,7 @@ namespace renraVia.org.JMController.database {
 			double good = 0.0;
 			double bad = 0.0;
 			int numMessagesBad = _messageCount.Bad;
-			int numMessages = _messageCount.Good; 
+			int numMessagesGood = _messageCount.Good; 
 			// Initialise
 			int badBIAS = 1;
 			int goodBIAS = 1;
@@ -290,7 +290,7 @@ namespace renraVia.org.JMController.database {
 			{
 				// Calculate the probabilities
 				double probBad = Math.Min(1.0 , divid(0.0, bad,numMessagesBad));
-				double probGood = Math.Min(1.0 , divid(0.0, good,numMessages));
+				double probGood = Math.Min(1.0 , divid(0.0, good,numMessagesGood));
 				double probabilityTotal = probBad + probGood;  
 				// For example, 3 of 10 bad and 1 of 20 good give 0.3 / 0.35, about 0.857, before
 				// the clamp.

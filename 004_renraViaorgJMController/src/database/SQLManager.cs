@@ -304,15 +304,15 @@ namespace renraVia.org.JMController.database {
      try {
       if (restorePathFile==null) throw new SQLManagerException ("MSSQL create file is NULL!") ;
       if (!File.Exists(restorePathFile)) throw new SQLManagerException ("MSSQL File ["+restorePathFile+"] is missing!") ;
-      SQLScriptManager sSQLManager = new SQLScriptManager(sqlConnection);
+      SQLScriptManager scriptManager = new SQLScriptManager(sqlConnection);
       // The script is loaded against the required script version before anything runs; a missing
       // file or any failure is reported to the user, and false is returned instead of an
       // exception.
-      sSQLManager.Load(restorePathFile,SQLDatabase.REQUIRED_DATABASE_SCRIPT_VERSION);
-      dDBCreater = new DBCreator(sSQLManager);
+      scriptManager.Load(restorePathFile,SQLDatabase.REQUIRED_DATABASE_SCRIPT_VERSION);
+      dDBCreater = new DBCreator(scriptManager);
       dDBCreater.Show();
       dDBCreater.Refresh();
-      string result = sSQLManager.executeCommands();
+      string result = scriptManager.executeCommands();
       Logger.log("SQL createNewRenraViaDatabase result:"+result) ;
       return true;
      } catch( Exception eee) { 
