@@ -30,9 +30,9 @@ namespace renraVia.org.JMController.features
         {
             ContainsCondition docContains = new ContainsCondition(" in");
             System.Console.Out.WriteLine(docContains.doesMatch("in diesem test is hallo gesagt"));
-            Condition orview = docContains.Clone("new");
-            System.Console.Out.WriteLine(orview.GetType());
-            System.Console.Out.WriteLine(orview);
+            Condition clone = docContains.Clone("new");
+            System.Console.Out.WriteLine(clone.GetType());
+            System.Console.Out.WriteLine(clone);
         }
     }
 }

@@ -69,9 +69,9 @@ namespace renraVia.org.JMController.features
         [STAThread]
         public static void  Main(System.String[] args)
         {
-            ContainsWord wordCount = new ContainsWord("in");
-            wordCount.CaseSensitive = false;
-            System.Console.Out.WriteLine(wordCount.doesMatch(" In d door diesem testhallo is hallo gesagt is inx"));
+            ContainsWord containsWord = new ContainsWord("in");
+            containsWord.CaseSensitive = false;
+            System.Console.Out.WriteLine(containsWord.doesMatch(" In d door diesem testhallo is hallo gesagt is inx"));
             
         }
     }
