@@ -38,54 +38,53 @@ namespace renraVia.org.calleLio.UI {
 			this.label2.TextBlock = getGsummaryData(_con);
 			// The form grows with the summary text, e.g. a summary 210 high gives 150 + 210 = 360,
 			// the designer height.
-			int dif = 150 + label2.Height;
-			this.Height = dif;
-			this.panel1.Height = dif;
+			int height = 150 + label2.Height;
+			this.Height = height;
+			this.panel1.Height = height;
 
 			
 		}
 
 		public System.Collections.Specialized.StringCollection getGsummaryData(jcConsole con)
 		{
-			System.Collections.Specialized.StringDictionary a1 = con.AI_Info;
-			System.Collections.Specialized.StringCollection C1 = new System.Collections.Specialized.StringCollection();
+			System.Collections.Specialized.StringDictionary info = con.AI_Info;
+			System.Collections.Specialized.StringCollection text = new System.Collections.Specialized.StringCollection();
 
 			// float.Parse throws if a key is absent or its value is not a number.
-			good = float.Parse(a1["GOODMESSAGES"]);
-			bad = float.Parse(a1["JUNKMESSAGES"]);
-			float a3 = good + bad;
+			good = float.Parse(info["GOODMESSAGES"]);
+			bad = float.Parse(info["JUNKMESSAGES"]);
 
 			// Entries are "label,value" strings; "-", "--" and " " are entries of their own.
-			C1.Add("Measuring since," + con.StatisticManager.CreateTime);
-			C1.Add("-");
-			C1.Add(" ");
+			text.Add("Measuring since," + con.StatisticManager.CreateTime);
+			text.Add("-");
+			text.Add(" ");
 
-			Addinfo("This Week", 7, C1);
+			Addinfo("This Week", 7, text);
 
 			TimeSpan ts = DateTime.Now - con.StatisticManager.CreateTime;
 			// The month row appears only after more than 7 whole days of measuring, the year row
 			// only after more than 31.
 			if (ts.Days > 7) 
 			{
-				Addinfo("One Month", 31, C1);
+				Addinfo("One Month", 31, text);
 			}
 			ts = DateTime.Now - con.StatisticManager.CreateTime;
 			if (ts.Days > 31) 
 			{
-				Addinfo("One Year", 365, C1);
+				Addinfo("One Year", 365, text);
 			}
 
-			C1.Add(" ");
-			C1.Add("Initial Training," + this._con.StatisticManager.InitialTrainingStatistic.Date);
-			C1.Add("-");
+			text.Add(" ");
+			text.Add("Initial Training," + this._con.StatisticManager.InitialTrainingStatistic.Date);
+			text.Add("-");
 			// The parsed totals appear in brackets after the initial training counts.
-			C1.Add("Good," + _con.StatisticManager.InitialTrainingStatistic.GoodCount + " (" + good + ")");
-			C1.Add("Junk," + _con.StatisticManager.InitialTrainingStatistic.JunkCount+ " (" + bad + ")");
-			C1.Add(" ");
+			text.Add("Good," + _con.StatisticManager.InitialTrainingStatistic.GoodCount + " (" + good + ")");
+			text.Add("Junk," + _con.StatisticManager.InitialTrainingStatistic.JunkCount+ " (" + bad + ")");
+			text.Add(" ");
 
-			AddinfoEx("Lifetime (since last training):", _con.StatisticManager.DatabaseStatistic, C1, true);
+			AddinfoEx("Lifetime (since last training):", _con.StatisticManager.DatabaseStatistic, text, true);
 			
-			return C1;
+			return text;
 		}
 		
 		private void Addinfo(string title, int days, System.Collections.Specialized.StringCollection col) 
@@ -96,13 +95,13 @@ namespace renraVia.org.calleLio.UI {
 
 		private void AddinfoEx(string title, StatisticData  data, System.Collections.Specialized.StringCollection col, bool bold) 
 		{
-			double w1 = 0;
+			double percent = 0;
 			// The rate is 100 minus the share of messages not recognized or falsely flagged; with
 			// a Count of 0 every percentage stays 0.
 			if(data.Count > 0) 
-				w1 = 100 - (100 / data.Count * (data.NotRecon + data.FalsePositiv));
+				percent = 100 - (100 / data.Count * (data.NotRecon + data.FalsePositiv));
 
-			col.Add(title + "," + data.Count + " (" + w1.ToString("#0.00")+ "%)");
+			col.Add(title + "," + data.Count + " (" + percent.ToString("#0.00")+ "%)");
 			if (bold) 
 			{
 				col.Add("--");
@@ -112,11 +111,11 @@ namespace renraVia.org.calleLio.UI {
 				col.Add("-");
 			}
 			if(data.Count > 0) 
-				w1 = 100 / data.Count * data.NotRecon;
-			col.Add("Not recognized," + data.NotRecon + " (" + w1.ToString("#0.00") + "%)");
+				percent = 100 / data.Count * data.NotRecon;
+			col.Add("Not recognized," + data.NotRecon + " (" + percent.ToString("#0.00") + "%)");
 			if(data.Count > 0) 
-				w1 = 100 / data.Count * data.FalsePositiv;
-			col.Add("False positive," + data.FalsePositiv + " (" + w1.ToString("#0.00") + "%)");
+				percent = 100 / data.Count * data.FalsePositiv;
+			col.Add("False positive," + data.FalsePositiv + " (" + percent.ToString("#0.00") + "%)");
 			col.Add(" ");
 			col.Add(" ");
 		}
