@@ -27,14 +27,14 @@ namespace renraVia.org.calleLio.UI.ConfigWizard {
 		/// </summary>
 		private System.ComponentModel.IContainer components = null;
 
-		public WorkingFolder(jcConsole con,Settings setIng) {
+		public WorkingFolder(jcConsole con,Settings settings) {
 			//
 			// Required for Windows Form Designer support
 			//
 			InitializeComponent();
 
 			_con = con;
-			_currentSetting = setIng;
+			_currentSetting = settings;
 		}
 
 		/// <summary>

@@ -19,11 +19,11 @@ namespace renraVia.org.calleLio.UI.Training
         private string _settingType;
         private IContainer components = null;
 
-        public FolderPage(string settingType, jcConsole con, Settings setIng)
+        public FolderPage(string settingType, jcConsole con, Settings settings)
             : base()
         {
             _con = con;
-            _currentSetting = setIng;
+            _currentSetting = settings;
             _settingType = settingType;
             // Controls must exist before refresh, and the fields set above must be in place,
             // because refresh reads both.

@@ -23,15 +23,15 @@ namespace renraVia.org.calleLio.UI.Training
 		private System.Windows.Forms.CheckBox chSync;
 		private System.Windows.Forms.CheckBox chBackup;
 
-		public SummaryPage(jcConsole con, Settings setIng) : this(con, setIng, false)
+		public SummaryPage(jcConsole con, Settings settings) : this(con, settings, false)
 		{
 		}
 
 		/// <param name="fromScratch">whether the training starts by deleting what was learned before</param>
-		public SummaryPage(jcConsole con, Settings setIng, bool fromScratch)
+		public SummaryPage(jcConsole con, Settings settings, bool fromScratch)
 		{
 			_con = con;
-			_currentSetting = setIng;
+			_currentSetting = settings;
 			InitializeComponent();
 			chScratch.Checked = fromScratch;
 			chSync.Checked = _con.Properties.AsBool(UserProperties.TRAINOPT_SYNCOUTLOOK);
