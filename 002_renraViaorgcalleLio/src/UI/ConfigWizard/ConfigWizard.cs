@@ -18,7 +18,7 @@ namespace renraVia.org.calleLio.UI.ConfigWizard
     public ConfigWizard(jcConsole con)
         {
             _con = con;                        
-            OnFinish +=new FinishWizard(LearnWizard_OnFinish);
+            OnFinish +=new FinishWizard(ConfigWizard_OnFinish);
                                     
             // Cancelling leaves the console's settings untouched, because only this copy is passed
             // to setNewSetting.
@@ -33,7 +33,7 @@ namespace renraVia.org.calleLio.UI.ConfigWizard
         public ConfigWizard(jcConsole con, string title, string text, bool workFolder, bool training)
         {
             _con = con;                        
-            OnFinish +=new FinishWizard(LearnWizard_OnFinish);
+            OnFinish +=new FinishWizard(ConfigWizard_OnFinish);
             
             _currentSettings = (renraVia.org.calleLio.settings.Settings)_con.FolderSettings.Clone();
             InitializeComponent();
@@ -125,7 +125,7 @@ namespace renraVia.org.calleLio.UI.ConfigWizard
     }
         #endregion
 
-    private void LearnWizard_OnFinish()
+    private void ConfigWizard_OnFinish()
         {
             _con.setNewSetting(_currentSettings);            
             this.Close();
