@@ -74,13 +74,13 @@ namespace renraVia.org.calleLio.UI.ConfigWizard
                 // training start page when only training runs.
                 if(!workFolder)_pages.Add(new ChooseDB(_con, this));
 
-                Training.FolderPage fp = new Training.FolderPage(renraVia.org.calleLio.settings.Settings.GOOD, _con, _currentSettings);
-                fp.Description = "Please select now the folder(s) containing good messages for training:";
-                _pages.Add(fp);
+                Training.FolderPage goodPage = new Training.FolderPage(renraVia.org.calleLio.settings.Settings.GOOD, _con, _currentSettings);
+                goodPage.Description = "Please select now the folder(s) containing good messages for training:";
+                _pages.Add(goodPage);
 
-                Training.FolderPage fp2 = new Training.FolderPage(renraVia.org.calleLio.settings.Settings.BAD, _con, _currentSettings);
-                fp2.Description = "Please select now the folder(s) containing junk messages for training:";
-                _pages.Add(fp2);
+                Training.FolderPage badPage = new Training.FolderPage(renraVia.org.calleLio.settings.Settings.BAD, _con, _currentSettings);
+                badPage.Description = "Please select now the folder(s) containing junk messages for training:";
+                _pages.Add(badPage);
                 
                 _pages.Add(new Training.SummaryPage(_con, _currentSettings, true));
             }
