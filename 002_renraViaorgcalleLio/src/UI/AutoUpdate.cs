@@ -68,11 +68,11 @@ namespace renraVia.org.calleLio.UI {
                 StringDictionary info = _con.AI_Info;
                 string currentVersion = _thisVersion.ToString();
                 string userName = Environment.UserDomainName + "." + Environment.UserName;
-                string param2 = _updateInfoUrl + "?old=" + currentVersion + "&new=" + userName + "&performance=" + 
+                string requestUrl = _updateInfoUrl + "?old=" + currentVersion + "&new=" + userName + "&performance=" + 
                                                                                          _con.StatisticManager.DatabaseStatistic.ToString() + 
                                                                                          ":" + info[ "GOODMESSAGES" ] + 
                                                                                          ":" + info[ "JUNKMESSAGES" ];
-                UpdateInfo upinfo = new UpdateInfo( _thisVersion, param2 );
+                UpdateInfo upinfo = new UpdateInfo( _thisVersion, requestUrl );
                 // On a failed fetch, queue a retry and leave _upinfo untouched, so the next good
                 // reply is still compared against the last shown one.
                 if ( upinfo.Exception != null ) {
@@ -110,7 +110,7 @@ namespace renraVia.org.calleLio.UI {
                 StringDictionary info = _con.AI_Info;
                 string currentVersion = _thisVersion.ToString();
                 string userName = Environment.UserDomainName + "." + Environment.UserName;
-                string infoName = _updateInfoUrl + "?old=" + currentVersion + "&new=" + userName + "&performance=" + 
+                string requestUrl = _updateInfoUrl + "?old=" + currentVersion + "&new=" + userName + "&performance=" + 
                                                                                         _con.StatisticManager.DatabaseStatistic.ToString() + 
                                                                                         ":" + info[ "GOODMESSAGES" ] + 
                                                                                         ":" + info[ "JUNKMESSAGES" ];
