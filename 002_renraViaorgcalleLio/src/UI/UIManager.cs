@@ -19,13 +19,13 @@ namespace renraVia.org.calleLio.UI
 		private AutoUpdate _updater;
 		private static Splash splash;
 
-		public UIManager(jcConsole console, MessageProcessor nmn)
+		public UIManager(jcConsole console, MessageProcessor nmm)
 		{
 			_console = console;
-			nmn.OnHasStarted += new renraVia.org.calleLio.messaging.OnStart(newMail);
-			nmn.OnHasFinished +=new renraVia.org.calleLio.messaging.OnFinish(finishNewMail);
-			nmn.OnHasUpdate +=new renraVia.org.calleLio.messaging.OnUpdate(updateNewMail);
-			_nmm = nmn;
+			nmm.OnHasStarted += new renraVia.org.calleLio.messaging.OnStart(newMail);
+			nmm.OnHasFinished +=new renraVia.org.calleLio.messaging.OnFinish(finishNewMail);
+			nmm.OnHasUpdate +=new renraVia.org.calleLio.messaging.OnUpdate(updateNewMail);
+			_nmm = nmm;
 
 			// Show() followed by Hide() creates the window handle without leaving the form on
 			// screen; Invoke and InvokeRequired on these forms need that handle.
