@@ -119,7 +119,7 @@ namespace renraVia.org.calleLio.UI
 		private void addFolder(string list)
 		{
 			Folder f = _con.PickFolder();
-			if ((object)f != null)
+			if (f != null)
 			{
 				_settings[list].addFolder(f);
 				refreshFolders();

@@ -22,8 +22,8 @@ namespace renraVia.org.calleLio.UI {
 
             InitializeComponent();
             // A missing key in the StringDictionary yields null, which leaves the label empty.
-            lbTitle.Text = ((StringDictionary)jcFactory.ApplicationData)["NAME"];
-            lbCopyRight.Text = ((StringDictionary)jcFactory.ApplicationData)["COPYRIGHT"];
+            lbTitle.Text = jcFactory.ApplicationData["NAME"];
+            lbCopyRight.Text = jcFactory.ApplicationData["COPYRIGHT"];
             lbSP.Text = jcFactory.ServicePackInfo;
             // The leading space separates the build text from the service pack label beside it.
             lbBuilt.Text = " build " + jcFactory.VERSION.Build;

@@ -116,9 +116,8 @@ namespace renraVia.org.calleLio.UI.Training
         private void buAdd_Click(object sender, EventArgs e)
         {
             Folder f = _con.PickFolder();
-            // Casting to object bypasses any overloaded == on Folder, so this is a plain reference
-            // null check. A null pick adds nothing and leaves the list as it was.
-            if ((object)f != null)
+            // A null pick adds nothing and leaves the list as it was.
+            if (f != null)
             {
                 _currentSetting[_settingType].addFolder(f);
                 refresh();
