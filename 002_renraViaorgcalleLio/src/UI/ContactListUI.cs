@@ -299,7 +299,7 @@ namespace renraVia.org.calleLio.UI {
 		}
 
 		private void listBox1_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e) {
-			if( e.KeyValue == 46 ) {
+			if( e.KeyCode == Keys.Delete ) {
 				// Goes through the delete handler, so this key does nothing when no row is
 				// selected.
 				buDelete_Click( sender, e );
