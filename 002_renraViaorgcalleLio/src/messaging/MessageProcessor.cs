@@ -95,16 +95,16 @@ namespace renraVia.org.calleLio.messaging
             GC.Collect();
           }
 
-          renraVia.org.JMController.ClassifiedMessage list = null;
+          renraVia.org.JMController.ClassifiedMessage cm = null;
 
-          list = JMC.classifyMessage(msg, renraVia.org.JMController.ClassifyMethod.BNR);
+          cm = JMC.classifyMessage(msg, renraVia.org.JMController.ClassifyMethod.BNR);
           // Order matters: the classified message is added to the command processor before it is
           // learned, and commit comes last.
-          _cmd.Add(list);
-          learn(list);
+          _cmd.Add(cm);
+          learn(cm);
           _cmd.commit();
           if (OnHasUpdate != null)
-            OnHasUpdate(list);
+            OnHasUpdate(cm);
 
         }
         catch (Exception e)
