@@ -90,7 +90,6 @@ namespace renraVia.org.calleLio
 			if((connectionInfo == null)||(connectionInfo.Type == null)||(connectionInfo.Instance == null))
 			{
 				//for first installation or new Instantion
-				String type = newdbtype;
                 String instance = null;
 
 				if("RENRAVIA".Equals(newdbtype))
@@ -101,7 +100,7 @@ namespace renraVia.org.calleLio
 				{
 					instance = "";
 				}
-				connectionInfo = new renraVia.org.JMController.ConnectionInfo(type,instance);
+				connectionInfo = new renraVia.org.JMController.ConnectionInfo(newdbtype,instance);
 				
 			}
 

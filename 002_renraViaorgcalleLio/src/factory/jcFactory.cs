@@ -66,7 +66,7 @@ namespace renraVia.org.calleLio.factory
                 string rootDir = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"\renraVia";
                 if (!Directory.Exists(rootDir))
                 {
-                    DirectoryInfo di = Directory.CreateDirectory(rootDir);
+                    Directory.CreateDirectory(rootDir);
                 }
                 return rootDir;
             }

@@ -78,9 +78,6 @@ namespace renraVia.org.calleLio.messaging
       
       if (msg != null)
       {
-        string wqName = workQueue.Name;
-        WorkerStatus wqStatus = workQueue.Status;
-
         try
         {
           /* learning */

@@ -110,8 +110,7 @@ namespace renraVia.org.calleLio.messaging
 		{
 			StatisticData sd = new StatisticData();
 			try {
-				Int64 v = br.ReadInt64();
-				sd._date	= new DateTime(v);
+				sd._date	= new DateTime(br.ReadInt64());
 				sd._nRecon			= br.ReadSingle();
 				sd._falsePositive	= br.ReadSingle();
 				sd._count			= br.ReadSingle();

@@ -72,8 +72,7 @@ namespace renraVia.org.calleLio.messaging
             float falsePos = float.Parse(updates[1]);
             float newMail = float.Parse(updates[2]);
 
-            StatisticData sd = new StatisticData(notRecon, falsePos, newMail);
-            return sd;
+            return new StatisticData(notRecon, falsePos, newMail);
         }
         /// <summary>
         /// Tries to save any pending changes when the object is finalized. This runs on the
