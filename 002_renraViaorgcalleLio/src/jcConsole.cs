@@ -94,7 +94,7 @@ namespace renraVia.org.calleLio
 
 				if("RENRAVIA".Equals(newdbtype))
 				{
-					instance = (String)jcFactory.ApplicationData["TOKENDB"];
+					instance = jcFactory.ApplicationData["TOKENDB"];
 				}
 				else
 				{
