@@ -754,7 +754,7 @@ namespace renraVia.org.calleLio
 
 		#region Message Processing
 		/// <summary>
-		/// Acts only on messages classed as Spam, Junk or UNKNOWN. With commit false the caller
+		/// Acts only on messages classed as PossibleJunk, Junk or Uncertain. With commit false the caller
 		/// batches changes and calls CommitAll later.
 		/// </summary>
 		public void TreasAsGood(_veltavo.org.messaging.Message aMessage, bool commit)
@@ -790,7 +790,7 @@ namespace renraVia.org.calleLio
 		public void DeleteAsSpam(_veltavo.org.messaging.Message aMessage, bool commit)
 		{
 			MessageClass clas = _inbm.getActualMessageClass(aMessage);
-			// Acts only on messages classed as NORMAL, Spam or UNKNOWN; messages already classed
+			// Acts only on messages classed as Good, PossibleJunk or Uncertain; messages already classed
 			// as Junk are left alone.
 			if((clas == MessageClass.Good)
 				||(clas == MessageClass.PossibleJunk)

@@ -153,9 +153,9 @@ namespace renraVia.org.calleLio.messaging
 			{
 				LogDebugInfo.logText ( "p= "+cm.Propability+" good= "+ type);
 
-				// UNKNOWN, GOOD and BAD all count as uncertain here, so this branch runs first and
-				// the GOOD and UNKNOWN tests below can never match; only GOODPROBABLY reaches the
-				// next branch.
+				// Uncertain, PossibleGood and PossibleJunk all count as uncertain here, so this branch
+				// runs first and the PossibleGood and Uncertain tests below can never match; only Good
+				// reaches the next branch.
 				if (cm.Class == MessageClass.Uncertain || cm.Class == MessageClass.PossibleGood || cm.Class == MessageClass.PossibleJunk)
 				{
 					_uncertain.Add (cm);
@@ -234,7 +234,7 @@ namespace renraVia.org.calleLio.messaging
 		public ArrayList getPossibleJunk ()
 		{
 			ArrayList result = new ArrayList ();
-			// Only uncertain messages of class BAD are returned; the list is built fresh on each
+			// Only uncertain messages of class PossibleJunk are returned; the list is built fresh on each
 			// call.
 			lock (_proofSemaphore)
 			{
