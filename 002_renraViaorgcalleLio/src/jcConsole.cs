@@ -25,14 +25,14 @@ namespace renraVia.org.calleLio
 		private _veltavo.org.messaging.Session _Session;
 		private SettingManager _SettingManager;
 		private BlockListManager _blockListManager;
-		private CommandProcessor _inbm;
+		private CommandProcessor _commandProcessor;
 		private StatisticManager _stm;
 		private UIManager _UIManager;
 		private LearnProgress _learnProgress;
 		private TrainingProcessor _trainProcessor;
 
 		public jcConsole(JCConnection connection,_veltavo.org.messaging.Session session, JunkMessagesController anAI, MessageProcessor nmm, 
-							SettingManager sm,BlockListManager blockListManager, CommandProcessor ibm, StatisticManager stm)
+							SettingManager sm,BlockListManager blockListManager, CommandProcessor commandProcessor, StatisticManager stm)
 		{
 			this._connection = connection;
 			this._jmc = anAI;
@@ -40,7 +40,7 @@ namespace renraVia.org.calleLio
 			this._Session = session;
 			this._SettingManager = sm;
 			this._blockListManager = blockListManager;
-			this._inbm = ibm;
+			this._commandProcessor = commandProcessor;
 			this._stm = stm;
             // Analyzer options are applied before the database opens. Startup checks and dialogs
             // run only after the connection, block list and UIManager are wired.
@@ -282,7 +282,7 @@ namespace renraVia.org.calleLio
 		#region Inbox Details
 		public CommandProcessor getInboxManager()
 		{
-			return _inbm;
+			return _commandProcessor;
 		}
 		#endregion
 
@@ -759,7 +759,7 @@ namespace renraVia.org.calleLio
 		/// </summary>
 		public void TreasAsGood(_veltavo.org.messaging.Message aMessage, bool commit)
 		{
-			MessageClass clas = _inbm.getActualMessageClass(aMessage);
+			MessageClass clas = _commandProcessor.getActualMessageClass(aMessage);
 			if((clas == MessageClass.PossibleJunk)
                 ||(clas == MessageClass.Junk)
 				|| (clas == MessageClass.Uncertain))
@@ -782,14 +782,14 @@ namespace renraVia.org.calleLio
 					AddContact(aMessage);
 				}
 				this._stm.RecoverFromSpam(aMessage);
-				this._inbm.recoverMessage(aMessage);
+				this._commandProcessor.recoverMessage(aMessage);
 				if(commit)
-					this._inbm.commit();
+					this._commandProcessor.commit();
 			}
 		}
 		public void DeleteAsSpam(_veltavo.org.messaging.Message aMessage, bool commit)
 		{
-			MessageClass clas = _inbm.getActualMessageClass(aMessage);
+			MessageClass clas = _commandProcessor.getActualMessageClass(aMessage);
 			// Acts only on messages classed as Good, PossibleJunk or Uncertain; messages already classed
 			// as Junk are left alone.
 			if((clas == MessageClass.Good)
@@ -810,9 +810,9 @@ namespace renraVia.org.calleLio
 					}
 				}
 				this._stm.DeleteAsSpam(aMessage);
-				this._inbm.deleteMessage(aMessage);
+				this._commandProcessor.deleteMessage(aMessage);
 				if(commit)
-					this._inbm.commit();
+					this._commandProcessor.commit();
 			}
 		}
 
@@ -820,7 +820,7 @@ namespace renraVia.org.calleLio
 		{
 			_blockListManager.White.AddContact(aMessage.FromAdress);
 			_blockListManager.White.persist();
-			_inbm.ReClassifyBlockLists(aMessage);
+			_commandProcessor.ReClassifyBlockLists(aMessage);
 
 			// Adding a trusted sender also removes it from the blocked list, so one address is not
 			// on both lists.
@@ -830,7 +830,7 @@ namespace renraVia.org.calleLio
 		{
 			_blockListManager.White.DeleteContact(aMessage.FromAdress);
 			_blockListManager.White.persist();
-			_inbm.ReClassifyBlockLists(aMessage);
+			_commandProcessor.ReClassifyBlockLists(aMessage);
 		}
 		public void AddBlocked(_veltavo.org.messaging.Message aMessage)
 		{
@@ -839,17 +839,17 @@ namespace renraVia.org.calleLio
 			// Blocking a sender also removes it from the trusted list. Each list is persisted as
 			// soon as it changes.
 			RemoveContact(aMessage);
-			_inbm.ReClassifyBlockLists(aMessage);
+			_commandProcessor.ReClassifyBlockLists(aMessage);
 		}
 		public void RemoveBlocked(_veltavo.org.messaging.Message aMessage)
 		{
 			_blockListManager.Black.DeleteContact(aMessage.FromAdress);
 			_blockListManager.Black.persist();
-			_inbm.ReClassifyBlockLists(aMessage);
+			_commandProcessor.ReClassifyBlockLists(aMessage);
 		}
 		public void CommitAll()
 		{
-			_inbm.commit();
+			_commandProcessor.commit();
 		}
 		#endregion
 

@@ -26,10 +26,10 @@ namespace renraVia.org.calleLio.messaging
     /// <summary>
     /// Only with a session does new mail arrive by itself. Without one, messages must be passed in.
     /// </summary>
-    public MessageProcessor(Session session, renraVia.org.JMController.JunkMessagesController theMessagesAI, CommandProcessor ibm)
+    public MessageProcessor(Session session, renraVia.org.JMController.JunkMessagesController theMessagesAI, CommandProcessor commandProcessor)
       : base(theMessagesAI)
     {
-      _cmd = ibm;
+      _cmd = commandProcessor;
       workQueue = new WorkQueue("MessageProcessor");
       workQueue.OnWork += new
           ProcessWorkQueueItem(workQueue_OnWork);
