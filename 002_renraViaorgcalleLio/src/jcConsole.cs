@@ -769,9 +769,9 @@ namespace renraVia.org.calleLio
 				// sender list unchanged.
 				if("ASK".Equals(rcc))
 				{
-					String add = aMessage.FromAdress;
+					String address = aMessage.FromAdress;
 					BuisyForm.CloseDisplay();
-					if(MessageBox.Show("Do you want to add the adress from ["+add+"] to your trusted Contact List ? ",
+					if(MessageBox.Show("Do you want to add the adress from ["+address+"] to your trusted Contact List ? ",
 						"RenraVia Contacts",MessageBoxButtons.YesNo) == DialogResult.Yes)
 					{
 						rcc = "ADD";
@@ -800,10 +800,10 @@ namespace renraVia.org.calleLio
 				// either way.
 				if(this._blockListManager.White.isEnlisted(aMessage))
 				{
-					String add = aMessage.FromAdress;
+					String address = aMessage.FromAdress;
 					BuisyForm.CloseDisplay();
-					if(MessageBox.Show("The Message you are deleting is from ["+add+"]! Do you want to remove ["
-						+add+"] from your Contact List ? ",
+					if(MessageBox.Show("The Message you are deleting is from ["+address+"]! Do you want to remove ["
+						+address+"] from your Contact List ? ",
 						"RenraVia Contacts",MessageBoxButtons.YesNo) == DialogResult.Yes)
 					{
 						RemoveContact(aMessage);
