@@ -219,7 +219,7 @@ namespace MyNamespace
 			set
 			{	
 				PointI p=(PointI)m_points[m_nCurrentIndex];
-				p.X=TranslateX((float)value);
+				p.X=TranslateX(value);
 			}	
 		}
 	
@@ -233,7 +233,7 @@ namespace MyNamespace
 			set
 			{	
 				PointI p=(PointI)m_points[m_nCurrentIndex];
-				p.Y=TranslateY((float)value);
+				p.Y=TranslateY(value);
 			}
 		}
 

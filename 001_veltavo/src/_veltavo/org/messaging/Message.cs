@@ -479,7 +479,7 @@ namespace _veltavo.org.messaging
 							else
 							{
 								// Repeated or continued headers are joined without a separator.
-								_headersTable[name] = (String)existingValue +  value;
+								_headersTable[name] = existingValue +  value;
 							}
 						}
 					}
