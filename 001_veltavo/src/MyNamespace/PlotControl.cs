@@ -180,33 +180,25 @@ namespace MyNamespace
 	
 		private int TranslateX(float x)
 		{
-			int value=0;
 			// Each term is truncated to int separately. With XTickValue 1, XOrigin 0 and x=2:
 			// Left+30+56 = Left+86.
-			value = ClientRectangle.Left+kXAxisIndent+(int)(x*kScreenScale/XTickValue) - (int)(XOrigin*kScreenScale/XTickValue)
+			return ClientRectangle.Left+kXAxisIndent+(int)(x*kScreenScale/XTickValue) - (int)(XOrigin*kScreenScale/XTickValue)
 			;
-			return value;
 		}
 		private int TranslateY(float y)
 		{
-			int value=0;
 			// Screen Y grows downward, so values are measured up from Bottom. With YTickValue 1,
 			// YOrigin 0 and y=2: Bottom-(56+30) = Bottom-86.
-			value= ClientRectangle.Bottom-((int)(y*kScreenScale/YTickValue)	+ kYAxisIndent - (int) (YOrigin*kScreenScale/YTickValue));
-			return value;
+			return ClientRectangle.Bottom-((int)(y*kScreenScale/YTickValue)	+ kYAxisIndent - (int) (YOrigin*kScreenScale/YTickValue));
 		}
 
 		private float UntranslateX(int x)
 		{
-			float value=0;
-			value=(x-ClientRectangle.Left-kXAxisIndent)*XTickValue/kScreenScale + XOrigin;
-			return value;
+			return (x-ClientRectangle.Left-kXAxisIndent)*XTickValue/kScreenScale + XOrigin;
 		}
 		private float UntranslateY(int y)
 		{
-			float value=0;
-			value=(ClientRectangle.Bottom-(y+kYAxisIndent))*YTickValue/kScreenScale + YOrigin;
-			return value;
+			return (ClientRectangle.Bottom-(y+kYAxisIndent))*YTickValue/kScreenScale + YOrigin;
 		}				
 
 		public float  XValue
@@ -460,8 +452,7 @@ namespace MyNamespace
 
 				if (index%5==0 )
 				{
-					string mystr=String.Format("{0,4:0.#}",value);
-					g.DrawString(mystr, CourierFont, aBrush,
+					g.DrawString(String.Format("{0,4:0.#}",value), CourierFont, aBrush,
 						ClientRectangle.Left+kYAxisIndent-CourierFont.Height-12, position);
 					ticKY=6;
 				}  

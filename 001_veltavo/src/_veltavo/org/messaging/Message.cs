@@ -122,8 +122,7 @@ namespace _veltavo.org.messaging
 			{
 				if (value != null)
 				{
-					string val = value.Trim();
-					_headersTable[section.ToUpper()] = val;
+					_headersTable[section.ToUpper()] = value.Trim();
 					_hashCache = null;
 					
 				}
