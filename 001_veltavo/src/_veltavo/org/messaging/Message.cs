@@ -439,7 +439,7 @@ namespace _veltavo.org.messaging
 								// Pieces alternate: even ones are kept, odd ones keep only the
 								// text after "envelope-from" minus its last character. The parity
 								// carries over to the next RECEIVED line when piece one was empty.
-								String[] temp = value.Split (';');
+								String[] pieces = value.Split (';');
 								int i = 0;
 								if (previousLineWasEmpty)
 								{
@@ -447,7 +447,7 @@ namespace _veltavo.org.messaging
 									i = 1;
 								}
 								String result = "";
-								foreach (String s in temp)
+								foreach (String s in pieces)
 								{
 									if (i==1 && s.Length == 0)
 									{

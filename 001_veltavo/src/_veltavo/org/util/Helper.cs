@@ -83,15 +83,15 @@ namespace _veltavo.org.util
 			Console.WriteLine ();
 		}
 
-		public static int countReturns (string x)
+		public static int countReturns (string text)
 		{
-			int l = 0;
-			foreach (char c in x)
+			int count = 0;
+			foreach (char c in text)
 			{
 				// Counts only '\n', so "\r\n" counts once and a lone '\r' not at all.
-				if (c == '\n') l++;
+				if (c == '\n') count++;
 			}
-			return l;
+			return count;
 		}
 
 

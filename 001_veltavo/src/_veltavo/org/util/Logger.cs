@@ -76,15 +76,15 @@ namespace _veltavo.org.util
 			{
 				try
 				{
-					DateTime tmp=DateTime.Now;
+					DateTime now=DateTime.Now;
 					// Writes the full date and time when the day of month differs from the
 					// previous line's, otherwise the time only.
-					if(_lastDateTime.Day != tmp.Day)
+					if(_lastDateTime.Day != now.Day)
 						tw.WriteLine("["+DateTime.Now+"] "+text);
 					else
 						tw.WriteLine("["+DateTime.Now.ToLongTimeString()+"] "+text);
 
-					_lastDateTime=tmp;
+					_lastDateTime=now;
 					// Flushed after every line, so the file stays current if the process ends
 					// abruptly.
 					tw.Flush();

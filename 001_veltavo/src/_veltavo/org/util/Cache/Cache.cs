@@ -63,8 +63,8 @@ namespace _veltavo.org.util.Cache
 				{
 					lock(this)
 					{
-						HRefEntry tmp = (HRefEntry)dbRoot.dbHREFs.Get(href);
-						if(tmp == null)
+						HRefEntry stored = (HRefEntry)dbRoot.dbHREFs.Get(href);
+						if(stored == null)
 						{
 							dbRoot.dbHREFs.Put(new Key(href),value);
 							_updateCount++;
@@ -73,13 +73,13 @@ namespace _veltavo.org.util.Cache
 						{
 							// A null field in value leaves the stored field unchanged. The two
 							// data fields are copied and the expiry is renewed.
-							tmp._expire = value._expire;
+							stored._expire = value._expire;
 							if(value._data !=null)
-								tmp._data =value._data;
+								stored._data =value._data;
 							if(value._data2 !=null)
-								tmp._data2 =value._data2;
+								stored._data2 =value._data2;
 
-							tmp.Modify();
+							stored.Modify();
 							_updateCount++;
 						}
 						// Commits every 500th update, counting reads and writes together. Changes
