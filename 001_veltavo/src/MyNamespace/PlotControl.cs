@@ -384,7 +384,7 @@ namespace MyNamespace
 			Pen p1 = new Pen(Color.Blue, 1);
 			Pen p2 = new Pen(Color.DarkSlateGray, 1);
 			SolidBrush aBrush=new SolidBrush(Color.Black);	
-			Font CourierFont=new Font("Arial", 8);
+			Font tickFont=new Font("Arial", 8);
 
 			g.DrawString(this.LabelX, GraphFont, Brushes.Blue,
 				new PointF(50f, ClientRectangle.Bottom-15) );  
@@ -399,9 +399,9 @@ namespace MyNamespace
 
 				if (indexp%5==0 )
 				{
-					g.DrawString(value.ToString("0.#"), CourierFont, aBrush,
+					g.DrawString(value.ToString("0.#"), tickFont, aBrush,
 						position    													                                                   
-						, ClientRectangle.Bottom-(kXAxisIndent-CourierFont.Height/3));
+						, ClientRectangle.Bottom-(kXAxisIndent-tickFont.Height/3));
 					ticKY=6;
 				}  
 				g.DrawLine(ThePen, ClientRectangle.Left+position
@@ -422,7 +422,7 @@ namespace MyNamespace
 			aBrush.Dispose();
 			p2.Dispose(); 
 
-			CourierFont.Dispose();	
+			tickFont.Dispose();	
 		}
 
 		private void DrawYAxis(Graphics g)
@@ -435,7 +435,7 @@ namespace MyNamespace
 			Pen p1 = new Pen(Color.Blue, 1);
 			Pen p2 = new Pen(Color.DarkSlateGray, 1);
 			SolidBrush aBrush=new SolidBrush(Color.SlateGray);	
-			Font CourierFont=new Font("Arial", 8);
+			Font tickFont=new Font("Arial", 8);
 
 			g.DrawString(this.LabelY, GraphFont, Brushes.Blue,
 				new PointF(ClientRectangle.Left-2, ClientRectangle.Top+50), aFormat );  
@@ -452,8 +452,8 @@ namespace MyNamespace
 
 				if (index%5==0 )
 				{
-					g.DrawString(String.Format("{0,4:0.#}",value), CourierFont, aBrush,
-						ClientRectangle.Left+kYAxisIndent-CourierFont.Height-12, position);
+					g.DrawString(String.Format("{0,4:0.#}",value), tickFont, aBrush,
+						ClientRectangle.Left+kYAxisIndent-tickFont.Height-12, position);
 					ticKY=6;
 				}  
 				g.DrawLine(ThePen, ClientRectangle.Left+kYAxisIndent-ticKY
@@ -468,7 +468,7 @@ namespace MyNamespace
 			p1.Dispose(); 
 			aBrush.Dispose(); 
 			p2.Dispose();
-			CourierFont.Dispose();	
+			tickFont.Dispose();	
 			aFormat.Dispose();
 		}
 		public Color LineColor

@@ -15,12 +15,12 @@ namespace _veltavo.org.messaging
 			_items = new ArrayList();
 		}
 
-		public void addItem(Object i)
+		public void addItem(Object item)
 		{
 			// ArrayList is not thread-safe, so concurrent adds are serialised here.
 			lock(this)
 			{
-				_items.Add(i);
+				_items.Add(item);
 			}
 		}
 	}

@@ -31,7 +31,7 @@ namespace _veltavo.org.messaging
 			return false;
 		}
 
-		public override IList scanForNewMessages( NewMailFeedback aMessage )
+		public override IList scanForNewMessages( NewMailFeedback newMail )
 		{
 			return new ArrayList();
 		}

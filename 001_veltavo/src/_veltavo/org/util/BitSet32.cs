@@ -7,17 +7,17 @@ namespace _veltavo.org.util
 	/// </summary>
 	public class BitSet32
 	{
-		BitArray types;
+		BitArray bits;
 
 		public BitSet32()
 		{
-			types = new BitArray( 32 );
+			bits = new BitArray( 32 );
 		}
 
 		public BitSet32( int value )
 		{
 			// Bit 0 is the least significant bit of value, so Data returns the same int.
-			types = new BitArray( new int[] { value } );
+			bits = new BitArray( new int[] { value } );
 		}
 
 		/// <summary>
@@ -31,12 +31,12 @@ namespace _veltavo.org.util
 
 		public void setBit( int bit, bool enabled )
 		{
-			types[ bit ] = enabled;
+			bits[ bit ] = enabled;
 		}
 
 		public bool isEnabled( int bit )
 		{
-			return types[ bit ];
+			return bits[ bit ];
 		}
 
 		public int Data
@@ -44,7 +44,7 @@ namespace _veltavo.org.util
 			get
 			{
 				int[] val = new int[1];
-				types.CopyTo( val, 0 );
+				bits.CopyTo( val, 0 );
 				return val[0];
 			}
 		}
