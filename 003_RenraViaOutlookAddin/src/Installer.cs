@@ -48,9 +48,9 @@ namespace RenraViaOutlookAddin
                 // The assemblypath value is the full file path, for example
                 // "C:\App\RenraViaOutlookAddin.dll". The property turns it into "C:\App\*".
                 // Mono's installutil gives no context; the assembly's own file is that path.
-                string installDirectory = Context == null ? GetType().Assembly.Location : Context.Parameters["assemblypath"];
+                string assemblyPath = Context == null ? GetType().Assembly.Location : Context.Parameters["assemblypath"];
                 // Remove the file name and construct the URL evidence.
-                string path = installDirectory.Substring(0,installDirectory.LastIndexOf(System.IO.Path.DirectorySeparatorChar));
+                string path = assemblyPath.Substring(0,assemblyPath.LastIndexOf(System.IO.Path.DirectorySeparatorChar));
                 if (!path.EndsWith("\\"))
                 {
                     path += "\\";
