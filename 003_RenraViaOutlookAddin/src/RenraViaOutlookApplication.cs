@@ -221,7 +221,7 @@ namespace RenraViaOutlookAddin
                 int k = 0;
                 // Selected messages are handled one at a time. The first exception stops the loop,
                 // and any messages before it stay processed.
-                foreach (Message current in ((Session)this._session).getSelected())
+                foreach (Message current in this._session.getSelected())
                 {
                     BuisyForm.DisplayBuisy("Delete message from " + current.FromAdress);
                     this._con.DeleteAsSpam(current, true);
@@ -250,7 +250,7 @@ namespace RenraViaOutlookAddin
                 int k = 0;
                 // Recovery follows the same pattern as deleting: one console call per selected
                 // message, and processing stops at the first exception.
-                foreach (Message current in ((Session)this._session).getSelected())
+                foreach (Message current in this._session.getSelected())
                 {
                     BuisyForm.DisplayBuisy("Recover message from " + current.FromAdress);
                     this._con.TreasAsGood(current, true);
@@ -276,7 +276,7 @@ namespace RenraViaOutlookAddin
                 int k = 0;
                 // AddContact is called for each selected message, so two messages from the same
                 // sender lead to two calls.
-                foreach (Message current in ((Session)this._session).getSelected())
+                foreach (Message current in this._session.getSelected())
                 {
                     BuisyForm.DisplayBuisy("Add " + current.FromAdress + " to Contacts");
                     this._con.AddContact(current);
@@ -302,7 +302,7 @@ namespace RenraViaOutlookAddin
                 int k = 0;
                 // Blocking is done per message in the same way, so a repeated sender is passed to
                 // AddBlocked once for each of its messages.
-                foreach (Message current in ((Session)this._session).getSelected())
+                foreach (Message current in this._session.getSelected())
                 {
                     BuisyForm.DisplayBuisy("Block Sender : " + current.FromAdress);
                     this._con.AddBlocked(current);
