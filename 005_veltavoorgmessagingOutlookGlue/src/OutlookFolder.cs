@@ -88,8 +88,7 @@ namespace _veltavo.org.messaging.OutlookGlue
 		
 		public static string getFullFolderPath(Outlook.MAPIFolder folder)
 		{
-			string ret = folder.FullFolderPath;
-			return ret;
+			return folder.FullFolderPath;
 		}
 		
 		/// <summary>
