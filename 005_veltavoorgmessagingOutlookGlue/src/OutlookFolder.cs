@@ -211,7 +211,7 @@ namespace _veltavo.org.messaging.OutlookGlue
 						try
 						{
 							log("ITEM NativeMailItem:");
-							Message _veltavoComMailItem = new MessageProxy((object)mailItem, this);
+							Message _veltavoComMailItem = new MessageProxy(mailItem, this);
 							retList.Add(_veltavoComMailItem);
 							newMail(FullName, _veltavoComMailItem);
 							log("ITEM ADDED(" + count + ") =" + mailItem.ReceivedTime + " last=" + LastMessageScan + " :" + _veltavoComMailItem.Subject + " from " + _veltavoComMailItem.From);
@@ -294,7 +294,7 @@ namespace _veltavo.org.messaging.OutlookGlue
 		public override IEnumerator GetEnumerator()
 		{
 			Reset();
-			return (IEnumerator)this;
+			return this;
 		}
 		
 		public object Current
