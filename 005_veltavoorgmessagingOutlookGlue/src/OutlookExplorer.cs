@@ -173,9 +173,9 @@ namespace _veltavo.org.messaging.OutlookGlue
 			{
 				// All managed buttons are disabled first, then only those whose list matches the
 				// folder are enabled again.
-				foreach(IList hash in _activationTable.Values)
+				foreach(IList buttons in _activationTable.Values)
 				{
-					foreach(Office.CommandBarButton button in hash)
+					foreach(Office.CommandBarButton button in buttons)
 					{
 						button.Enabled = false;
 					}	
