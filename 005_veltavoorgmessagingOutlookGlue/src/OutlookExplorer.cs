@@ -90,13 +90,13 @@ namespace _veltavo.org.messaging.OutlookGlue
 				{	
 					// The popup menu is found by control id; a missing id gives a null popup, and
 					// the exception that follows is caught and logged.
-					Office.CommandBarPopup optionsMenu = (Office.CommandBarPopup)this._explorer.CommandBars[menu].FindControl(missing, menuBarID, missing, missing, missing);
-					controls = optionsMenu.Controls; 
+					Office.CommandBarPopup popup = (Office.CommandBarPopup)this._explorer.CommandBars[menu].FindControl(missing, menuBarID, missing, missing, missing);
+					controls = popup.Controls; 
 					try
 					{
 						// An existing button with the same caption is deleted first so repeated
 						// calls do not stack duplicates; a missing one throws and is only logged.
-						cbButton = (Office.CommandBarButton)optionsMenu.Controls[caption];
+						cbButton = (Office.CommandBarButton)popup.Controls[caption];
 						cbButton.Delete(missing);
 					}
 					catch(Exception)
@@ -106,11 +106,11 @@ namespace _veltavo.org.messaging.OutlookGlue
 				}
 				else
 				{
-					Office.CommandBar opt = this._explorer.CommandBars[menu];
-					controls = opt.Controls;
+					Office.CommandBar bar = this._explorer.CommandBars[menu];
+					controls = bar.Controls;
 					try
 					{
-						cbButton = (Office.CommandBarButton)opt.Controls[caption];
+						cbButton = (Office.CommandBarButton)bar.Controls[caption];
 						cbButton.Delete(missing);
 					}
 					catch(Exception)
